@@ -1,7 +1,8 @@
 namespace Selvavan.Microbes.Enemies.Level01Petri
 {
 	/// <summary>
-	/// Idle state for Orbitus between seeking and attacking.
+	/// Idle state for Orbitus between seeking and attacking. It holds still until it sees the
+	/// player or is told where the player is.
 	/// </summary>
 	public class OrbitusWait : State<Enemy>
 	{
@@ -38,6 +39,9 @@ namespace Selvavan.Microbes.Enemies.Level01Petri
 
 		public override void Enter(Enemy entity)
 		{
+			// Drops any leftover path so the orbitus stays where it is while waiting. This assumes
+			// Path is not null.
+			entity.Path.Clear();
 		}
 
 		public override void Execute(Enemy enemy)

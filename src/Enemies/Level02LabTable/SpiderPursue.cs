@@ -5,6 +5,11 @@ using Selvavan.Math;
 
 namespace Selvavan.Microbes.Enemies.Level02LabTable
 {   
+    /// <summary>
+    /// Chases the player on a smoothed path rebuilt every update while the player is in sight. It
+    /// attacks in range, and drops back to wandering (patrol, for a spider with a route) once the
+    /// player is out of sight and the path has run out.
+    /// </summary>
     public class SpiderPursue : State<Enemy>
     {
         #region Singleton Template

@@ -1,0 +1,4 @@
+namespace Selvavan.Microbes.Progression
+{
+    // CollectPowerUps.cs imports this namespace; nothing in it is used.
+}
