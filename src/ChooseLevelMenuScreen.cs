@@ -179,7 +179,7 @@ namespace Selvavan.Microbes
 
             // Squared easing. With TransitionPosition 0.5 and width 1280, the offset is 320 px:
             // negative (from the left) while transitioning on, positive (to the right) otherwise.
-            float xTransition = ScreenState == ScreenState.TransitionOn ? (float)Math.Pow(TransitionPosition, 2) * -screenDimentions.Width : (float)Math.Pow(TransitionPosition, 2) * screenDimentions.Width;
+            float xTransition = ScreenState == ScreenState.TransitionOn ? (float)System.Math.Pow(TransitionPosition, 2) * -screenDimentions.Width : (float)System.Math.Pow(TransitionPosition, 2) * screenDimentions.Width;
             position.X += xTransition;
 
             // Icons load lazily and reload if UnloadContent disposed them. File names count from

@@ -536,7 +536,7 @@ namespace Selvavan.Microbes
                 // camera scale, and the two ratios that make the viewport no bigger than the
                 // level. For example, a 1280 wide viewport on a 2000 wide level needs at least
                 // 0.64, so the view never shows past the level edges.
-                _colinsOtherCameraScale = Math.Max(Math.Max(Scale / CameraScale, (2.0f * HalfScreenSize.X) / LevelExtents.X), (2.0f * HalfScreenSize.Y) / LevelExtents.Y);
+                _colinsOtherCameraScale = System.Math.Max(System.Math.Max(Scale / CameraScale, (2.0f * HalfScreenSize.X) / LevelExtents.X), (2.0f * HalfScreenSize.Y) / LevelExtents.Y);
 
                 // The right stick offset is in screen-relative units, so it is multiplied by the
                 // zoom and half the screen size to pan by a fraction of the visible width.
@@ -603,7 +603,7 @@ namespace Selvavan.Microbes
                             ((PlayerGork.Position - CameraPosition)*ColinsOtherCameraScale) + HalfScreenSize + (vectorToGoal*PlayerGork.Scale*10.0f),
                             null,
                             Color.White,
-                            (float)Math.Atan2(vectorToGoal.Y, vectorToGoal.X),
+                            (float)System.Math.Atan2(vectorToGoal.Y, vectorToGoal.X),
                             Vector2.UnitY * _directionIndicator.Height / 2.0f,
                             1.0f,
                             SpriteEffects.None,
@@ -883,7 +883,7 @@ namespace Selvavan.Microbes
         {
             // The saved progress keeps the higher of the current level and the best level recorded
             // so far.
-            Microbes.CurrentSaveData.HighestLevelReached = Math.Max((int)CurrentLevel, (int)LastCompletedLevel);
+            Microbes.CurrentSaveData.HighestLevelReached = System.Math.Max((int)CurrentLevel, (int)LastCompletedLevel);
             Microbes.CurrentSaveData.TotalStatistics = StatisticsManager.TotalStatistics;
             // Level statistics are merged with the saved best, not replaced by them.
             Microbes.CurrentSaveData.LevelStatistics[(int) CurrentLevel] =

@@ -59,7 +59,7 @@ namespace Selvavan.Microbes
             float perLineDepth = -Height * 0.05f;
 
             // slide in screen text from offscreen
-            float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
+            float transitionOffset = (float)System.Math.Pow(TransitionPosition, 2);
 
             // slide screen based on which state the screen is in
             if (ScreenState == ScreenState.TransitionOn)

@@ -442,13 +442,13 @@ namespace Selvavan.Microbes
             for (float angle = 0f; angle < MathHelper.TwoPi; angle += stepSize)
             {
                 vertices.Add(new Vector2(
-                    (float)(radius * Math.Cos(angle)),
-                    (float)(radius * Math.Sin(angle))) + center);
+                    (float)(radius * System.Math.Cos(angle)),
+                    (float)(radius * System.Math.Sin(angle))) + center);
             }
 
             vertices.Add(new Vector2(
-                    (float)(radius * Math.Cos(0.0)),
-                    (float)(radius * Math.Sin(0.0))) + center);
+                    (float)(radius * System.Math.Cos(0.0)),
+                    (float)(radius * System.Math.Sin(0.0))) + center);
 
             // Each segment is drawn as its own thick quad with its own Begin/End pair.
             for (int i = 1; i < vertices.Count; i++)
@@ -486,13 +486,13 @@ namespace Selvavan.Microbes
             for (float angle = 0f; angle < MathHelper.TwoPi; angle += stepSize)
             {
                 vertices.Add(new Vector2(
-                    (float)(radius * Math.Cos(angle)),
-                    (float)(radius * Math.Sin(angle))) + center);
+                    (float)(radius * System.Math.Cos(angle)),
+                    (float)(radius * System.Math.Sin(angle))) + center);
             }
 
             vertices.Add(new Vector2(
-                    (float)(radius * Math.Cos(0.0)),
-                    (float)(radius * Math.Sin(0.0))) + center);
+                    (float)(radius * System.Math.Cos(0.0)),
+                    (float)(radius * System.Math.Sin(0.0))) + center);
 
             // All segments go into one Begin/End as a LineList: 20 sides give 40 vertices.
             this.Begin(PrimitiveType.LineList);
@@ -537,13 +537,13 @@ namespace Selvavan.Microbes
             for (float angle = 0f; angle < MathHelper.TwoPi; angle += stepSize)
             {
                 vertices.Add(new Vector2(
-                    (float)(radius * Math.Cos(angle)),
-                    (float)(radius * Math.Sin(angle))) + center);
+                    (float)(radius * System.Math.Cos(angle)),
+                    (float)(radius * System.Math.Sin(angle))) + center);
             }
 
             vertices.Add(new Vector2(
-                    (float)(radius * Math.Cos(0.0)),
-                    (float)(radius * Math.Sin(0.0))) + center);
+                    (float)(radius * System.Math.Cos(0.0)),
+                    (float)(radius * System.Math.Sin(0.0))) + center);
 
             this.Begin(PrimitiveType.TriangleList);
 

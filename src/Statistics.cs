@@ -79,11 +79,11 @@ namespace Selvavan.Microbes
 
             return new Statistics 
             {
-                MassEaten = Math.Max(statistics1.MassEaten, statistics2.MassEaten),
-                MyMassEatenByEnemies = Math.Min(statistics1.MyMassEatenByEnemies, statistics2.MyMassEatenByEnemies),
-                PlayTimeSeconds = Math.Min(statistics1.PlayTimeSeconds, statistics2.PlayTimeSeconds),
-                EnemiesDestroyed = Math.Max(statistics1.EnemiesDestroyed, statistics2.EnemiesDestroyed),
-                PowerUpsCollected = Math.Max(statistics1.PowerUpsCollected, statistics2.PowerUpsCollected),
+                MassEaten = System.Math.Max(statistics1.MassEaten, statistics2.MassEaten),
+                MyMassEatenByEnemies = System.Math.Min(statistics1.MyMassEatenByEnemies, statistics2.MyMassEatenByEnemies),
+                PlayTimeSeconds = System.Math.Min(statistics1.PlayTimeSeconds, statistics2.PlayTimeSeconds),
+                EnemiesDestroyed = System.Math.Max(statistics1.EnemiesDestroyed, statistics2.EnemiesDestroyed),
+                PowerUpsCollected = System.Math.Max(statistics1.PowerUpsCollected, statistics2.PowerUpsCollected),
                 SpitsShots = statistics1.SpitAccuracy > statistics2.SpitAccuracy ? statistics1.SpitsShots : statistics2.SpitsShots,
                 SpitHits = statistics1.SpitAccuracy > statistics2.SpitAccuracy ? statistics1.SpitHits : statistics2.SpitHits
             };
@@ -139,7 +139,7 @@ namespace Selvavan.Microbes
             // Fits the widest line into 42.5% of the panel width, which leaves room for two
             // columns, and the tallest line into 40% of its height. The smaller factor wins. For
             // example, a 340 px line in an 800 px panel gives 1.0.
-            float textScale = Math.Min((width * 0.425f) / maxX, (height * 0.4f) / maxY);
+            float textScale = System.Math.Min((width * 0.425f) / maxX, (height * 0.4f) / maxY);
             
             Texture2D blackRect = Microbes.ScreenManager.BackGroundTexture;
             // The banner is stretched to width by height. Its origin is at the top centre, so

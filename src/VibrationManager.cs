@@ -33,12 +33,12 @@ namespace Selvavan.Microbes
         {
             // Max stops a shorter request from cutting a longer rumble short. With 2s left, a 0.5s
             // request leaves 2s.
-            _leftMotorTime = Math.Max(_leftMotorTime, duration);
+            _leftMotorTime = System.Math.Max(_leftMotorTime, duration);
         }
 
         public static void SetHighFrequencyVibration(float duration)
         {
-            _rightMotorTime = Math.Max(_rightMotorTime, duration);
+            _rightMotorTime = System.Math.Max(_rightMotorTime, duration);
         }
 
         public static void Update(GameTime gameTime)

@@ -50,7 +50,7 @@ namespace Selvavan.Microbes.Enemies
             // The collision radius scales with the launcher: scale 1 gives 4.
             CollisionCircle = new Circle(position, scale*4);
             // calculate initial direction and speed of bullet
-            _direction = new Vector2((float)Math.Cos(rotation), (float)Math.Sin(rotation)) * scale * speed;
+            _direction = new Vector2((float)System.Math.Cos(rotation), (float)System.Math.Sin(rotation)) * scale * speed;
             DrawOrder = 3;
 
             _dieOnBarrierCollision = dieOnBarrierCollision;
