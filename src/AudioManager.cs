@@ -85,6 +85,7 @@ namespace Selvavan.Microbes
 
 			SpitterMutationUnlocked,
 			SpitterPowerUpExpired,
+			GorkNoFurther,
 
 			/// <summary>
 			/// Count must stay last; the entries above it are the keys Initialize registers.
@@ -432,6 +433,9 @@ namespace Selvavan.Microbes
 
 			var spitterPowerUpExpired = Microbes.Instance.Content.Load<SoundEffect>("Sounds/Voices/SpitterPowerUpExpired");
 			SetSoundEffect(SoundEffectKeys.SpitterPowerUpExpired, new Tuple<SoundEffect, float>(spitterPowerUpExpired, 1f));
+
+			var gorkNoFurther = Microbes.Instance.Content.Load<SoundEffect>("Sounds/Voices/GorkNoFurther");
+			SetSoundEffect(SoundEffectKeys.GorkNoFurther, new Tuple<SoundEffect, float>(gorkNoFurther, 1f));
 		}
 
 		#endregion

@@ -243,7 +243,7 @@ namespace Selvavan.Microbes
             else if (GameplayScreen.IsTrialMode)
             {
                 ExitScreen();
-                ScreenManager.AddScreen(new PurchaseGameScreen(e.PlayerIndex), e.PlayerIndex);
+                ScreenManager.AddScreen(new PurchaseGameScreen(e.PlayerIndex, false, null), e.PlayerIndex);
             }
             
         }

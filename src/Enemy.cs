@@ -147,7 +147,7 @@ namespace Selvavan.Microbes
 
         public float AggressionFactor { get; set; }
 
-        public bool GorkInAttackRange(float attackDistance)
+        public bool GorkInAttackRange(float attackDistance = 0f)
         {
             float distance = Vector2.Distance(GameplayScreen.PlayerGork.Position, Position);
             // Attack distance is scaled with the enemy so larger enemies strike from further out;

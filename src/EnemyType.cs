@@ -49,6 +49,15 @@ namespace Selvavan.Microbes
         L11SoldierStationary = 102,
         L11SoldierRoaming = 103,
 
-        L12Mech = 110
+        L12Mech = 110,
+
+        /// <summary>
+        /// Route kinds LevelReader starts at a random node (SpotLight, Beam, Security) or walks
+        /// from the first node (Hound). EnemyFactory builds none of them, so maps don't use them.
+        /// </summary>
+        SpotLight = 1,
+        Beam = 2,
+        Security = 3,
+        Hound = 4
     }
 }

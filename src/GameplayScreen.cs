@@ -344,11 +344,11 @@ namespace Selvavan.Microbes
 
             PlayerIndex playerIndex;
             int controllingPlayer = (int)(ControllingPlayer ?? 0);
-            KeyboardState keyboardState = input.CurrentKeyboardStates[controllingPlayer];
-            GamePadState gamePadState = input.CurrentGamePadStates[controllingPlayer];
+            KeyboardState keyboardState = input.currentKeyboardStates[controllingPlayer];
+            GamePadState gamePadState = input.currentGamePadStates[controllingPlayer];
             // This only triggers when a pad that was connected is now gone. A player who never
             // used a pad is not sent to the reconnect screen.
-            bool gamePadDisconnected = !gamePadState.IsConnected && input.GamePadWasConnected[controllingPlayer];
+            bool gamePadDisconnected = !gamePadState.IsConnected && input.gamePadWasConnected[controllingPlayer];
             if (gamePadDisconnected)
             {
                 ScreenManager.AddScreen(new ReconnectControllerScreen(), ControllingPlayer);

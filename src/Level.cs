@@ -20,6 +20,11 @@ namespace Selvavan.Microbes
         L12Polygon,
 
         /// <summary>
+        /// A training level that no level list holds; it lies outside the 0 to 11 range.
+        /// </summary>
+        L0Training = -1,
+
+        /// <summary>
         /// Lies outside the 0 to 11 range used by the real levels.
         /// </summary>
         Overflow = 99

@@ -137,7 +137,7 @@ namespace Selvavan.Microbes
             const float LeftMargin = 650f;
             const float Spacing = 200f;
             
-            StatisticsManager.CurrentLevelStatistics.DrawOnSpritebatch(
+            Statistics.DrawOnSpritebatch(StatisticsManager.CurrentLevelStatistics,
                 spriteBatch, 
                 font, 
                 LeftMargin,
@@ -145,7 +145,7 @@ namespace Selvavan.Microbes
                 new Vector2(rectanglePoint.X + (bgWidth * .5f) + transitionOffset, rectanglePoint.Y + (bgHeight * .1f)),
                 "CURRENT LEVEL");
             // The all-levels block sits 45% down the box and the current-level block 10% down.
-            StatisticsManager.TotalStatistics.DrawOnSpritebatch(
+            Statistics.DrawOnSpritebatch(StatisticsManager.TotalStatistics,
                 spriteBatch,
                 font,
                 LeftMargin,

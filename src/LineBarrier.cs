@@ -54,11 +54,11 @@ namespace Selvavan.Microbes
         {
             if (_lineTexture == null)
             {
-                _lineTexture = new Texture2D(ScreenManager.GraphicsDevice, 1, 1);
+                _lineTexture = new Texture2D(Microbes.ScreenManager.GraphicsDevice, 1, 1);
                 _lineTexture.SetData(new Color[] { Color.White });
             }
 
-            SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
+            SpriteBatch spriteBatch = Microbes.ScreenManager.SpriteBatch;
 
             spriteBatch.Begin();
             float width = _line.Direction.Length();

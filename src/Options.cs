@@ -19,8 +19,8 @@ namespace Selvavan.Microbes
         /// Volumes are stored in tenths of the master volume, and the cast truncates: 0.75 becomes
         /// 7.
         /// </summary>
-        int _musicVolume = (int)(AudioManager.MasterMusicVolume * 10);
-        int _effectsVolume = (int)(AudioManager.MasterSoundEffectsVolume * 10);
+        int _musicVolume = (int)(Microbes.AudioManager.MasterMusicVolume * 10);
+        int _effectsVolume = (int)(Microbes.AudioManager.MasterSoundEffectsVolume * 10);
 
         public int Difficulty
         {

@@ -230,7 +230,7 @@ namespace Selvavan.Microbes
         /// <param name="targetPosition">the "to" position</param>
         /// <param name="radius">the radius of the mover</param>
         /// <param name="ignoreBarrierCollisionsForClosestNodeChecks">flag to ignore barrier collisions when working out the closest nodes to the source and target position</param>
-        public static Queue<Vector2> Path(Vector2 sourcePosition, Vector2 targetPosition, float radius, bool ignoreBarrierCollisionsForClosestNodeChecks)
+        public static Queue<Vector2> Path(Vector2 sourcePosition, Vector2 targetPosition, float radius, bool ignoreBarrierCollisionsForClosestNodeChecks = false)
 		{
             Queue<Vector2> pathQueue = new Queue<Vector2>();
             // If the sourcePosition can just see the targetPosition, by definition,

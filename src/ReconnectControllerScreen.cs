@@ -46,7 +46,7 @@ namespace Selvavan.Microbes
                                                 (int)textSize.X + 64, (int)textSize.Y + 128);
 
       // Fade the popup alpha during transitions.
-      Color color = new Color(255, 255, 255, TransitionAlpha);
+      Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
       spriteBatch.Begin();
 

@@ -123,7 +123,7 @@ namespace Selvavan.Microbes
             Viewport viewport = GraphicsDevice.Viewport;
 
             SpriteBatch.Begin();
-            SpriteBatch.Draw(_blankTexture, new Rectangle(0, 0, viewport.Width, viewport.Height), new Color(0, 0, 0, (byte)alpha));
+            SpriteBatch.Draw(_blankTexture, new Rectangle(0, 0, viewport.Width, viewport.Height), new Color(0, 0, 0, (int)(byte)alpha));
             SpriteBatch.End();
         }
 

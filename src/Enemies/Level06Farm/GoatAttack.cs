@@ -33,7 +33,7 @@ namespace Selvavan.Microbes.Enemies.Level06Farm
             // once it sees it empty. Path must not be null here.
             enemy.Path.Clear();
 
-            AudioManager.PlaySoundEffect(AudioManager.SoundEffectKeys.Goat);
+            Microbes.AudioManager.PlaySoundEffect(AudioManager.SoundEffectKeys.Goat);
         }
 
         /// <summary>

@@ -54,8 +54,8 @@ namespace Selvavan.Microbes.Enemies.Level06Farm
             {
                 // Goals stay in the middle six-eighths of the level. With a width of 800, x falls
                 // in [100, 700) because the upper bound of Random.Next is exclusive.
-                int xGoal = Random.Next((int)GameplayScreen.LevelExtents.X / 8, (int)GameplayScreen.LevelExtents.X / 8 * 7);
-                int yGoal = Random.Next((int)GameplayScreen.LevelExtents.Y / 8, (int)GameplayScreen.LevelExtents.Y / 8 * 7);
+                int xGoal = Microbes.Random.Next((int)GameplayScreen.LevelExtents.X / 8, (int)GameplayScreen.LevelExtents.X / 8 * 7);
+                int yGoal = Microbes.Random.Next((int)GameplayScreen.LevelExtents.Y / 8, (int)GameplayScreen.LevelExtents.Y / 8 * 7);
 
                 Vector2 goal = new Vector2(xGoal, yGoal);
 

@@ -52,7 +52,7 @@ namespace Selvavan.Microbes.Enemies.Level06Farm
             // Set to false even while fleeing, so a fleeing sheep is not counted as alerted.
             entity.IsAlerted = false;
             // The sound plays once on entry, not on every tick of fleeing.
-            AudioManager.PlaySoundEffect(AudioManager.SoundEffectKeys.Sheep);
+            Microbes.AudioManager.PlaySoundEffect(AudioManager.SoundEffectKeys.Sheep);
         }
 
 

@@ -59,13 +59,13 @@ namespace Selvavan.Microbes.Enemies.Level06Farm
             // allowed to start.
             if (tractor.CurrentRouteIndex == -1)
             {
-                int randomRouteIndex = Random.Next(enemy.Routes.Count);
+                int randomRouteIndex = Microbes.Random.Next(enemy.Routes.Count);
 
                 // A tractor starts only if no tractor has started in the last 0.5 to 1.0 s and the
                 // chosen route has been idle for 1.0 to 1.5 s. Both thresholds are re-rolled every
                 // frame.
-                if (Time.TimeNow - _lastTractorStartTime > 0.5f + (float)Random.NextDouble() / 2
-                    && Time.TimeNow - _lastStartTime[randomRouteIndex] > 1f + (float)Random.NextDouble()/2)
+                if (Time.TimeNow - _lastTractorStartTime > 0.5f + (float)Microbes.Random.NextDouble() / 2
+                    && Time.TimeNow - _lastStartTime[randomRouteIndex] > 1f + (float)Microbes.Random.NextDouble()/2)
                 {
                     tractor.CurrentRouteIndex = randomRouteIndex;
 
@@ -94,7 +94,7 @@ namespace Selvavan.Microbes.Enemies.Level06Farm
             if (tractor.CurrentRouteIndex == -1)
                 return;
 
-            if (Random.NextDouble() <= enemy.AggressionFactor && enemy.GorkIsInView)
+            if (Microbes.Random.NextDouble() <= enemy.AggressionFactor && enemy.GorkIsInView)
                 enemy.StateMachine.ChangeState(TractorShoot.Instance);
         }
 

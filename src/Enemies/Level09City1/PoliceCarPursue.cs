@@ -45,7 +45,7 @@ namespace Selvavan.Microbes.Enemies.Level09City1
 
         public override void Enter(Enemy enemy)
         {
-            enemy.SetAnimationTexture("Textures/Enemies/09-City1/PoliceCarSiren", 4, 5, 30);
+            enemy.SetAnimationTexture("Textures/Enemies/09-City1/PoliceCarSiren", 4, 5, 30, true);
 
             // The path targets where the player stood on entering; it is not recomputed while
             // pursuing.
@@ -71,17 +71,17 @@ namespace Selvavan.Microbes.Enemies.Level09City1
 
                 Microbes.ObjectManager.AddObject(EnemyFactory.MakeEnemy(EnemyType.L9Police,
                                                  (enemy.Position + perpVector * 32f * enemy.Scale) + velVector * 5f * enemy.Scale,
-                                                 1.1f, enemy.Rotation, 300f, enemy.Name + "Police1_" + GameObject.NextId, null));
+                                                 1.1f, enemy.Rotation, 300f, enemy.Name + "Police1_" + GameObject.NextId, null, null));
 
                 Microbes.ObjectManager.AddObject(EnemyFactory.MakeEnemy(EnemyType.L9Police,
                                                  (enemy.Position - perpVector * 32f * enemy.Scale) + velVector * 5f * enemy.Scale,
-                                                 1.1f, enemy.Rotation, 300f, enemy.Name + "Police2_" + GameObject.NextId, null));
+                                                 1.1f, enemy.Rotation, 300f, enemy.Name + "Police2_" + GameObject.NextId, null, null));
                 
                 // Both officers are counted here, so anything that removes police must decrement
                 // this shared counter to keep it in step.
                 PolicePatrol.PoliceCount += 2;
 
-                enemy.SetAnimationTexture("Textures/Enemies/09-City1/PoliceCarIdle", 1, 1, 30);
+                enemy.SetAnimationTexture("Textures/Enemies/09-City1/PoliceCarIdle", 1, 1, 30, true);
 
                 enemy.StateMachine.ChangeState(PoliceCarWait.Instance);
             }

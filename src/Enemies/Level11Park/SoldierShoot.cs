@@ -58,12 +58,12 @@ namespace Selvavan.Microbes.Enemies.Level11Park
                 // the state began.
                 source.Rotation = Selvavan.Math.Math.AngleFromVector(GameplayScreen.PlayerGork.Position - source.Position);
 
-                AudioManager.PlaySoundEffect(AudioManager.SoundEffectKeys.Bullet);
+                Microbes.AudioManager.PlaySoundEffect(AudioManager.SoundEffectKeys.Bullet);
                 // The rotation is measured from the +Y axis, so the direction is (-sin, cos).
                 Vector2 firingDirection = new Vector2((float)-System.Math.Sin(source.Rotation), (float)System.Math.Cos(source.Rotation));
                 // The bullet starts three scales ahead of the enemy along the firing line; size
                 // and speed also scale with the enemy.
-                ObjectManager.AddObject(new Bullet(source.Position + firingDirection * source.Scale * 3f, source.Rotation, source.Scale * .5f, source.Scale * 7f, false, 3f));
+                Microbes.ObjectManager.AddObject(new Bullet(source.Position + firingDirection * source.Scale * 3f, source.Rotation, source.Scale * .5f, source.Scale * 7f, false, 3f));
                 // Goes back to the state that started the shot; Exit then unsubscribes this
                 // handler.
                 source.StateMachine.ChangeState(source.StateMachine.PreviousState);

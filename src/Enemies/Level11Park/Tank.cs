@@ -43,7 +43,7 @@ namespace Selvavan.Microbes.Enemies.Level11Park
 
         public override void Enter(Enemy enemy)
         {
-            AudioManager.PlaySoundEffectInstance(AudioManager.SoundEffectKeys.Tank);
+            Microbes.AudioManager.PlaySoundEffectInstance(AudioManager.SoundEffectKeys.Tank);
             enemy.SetAnimationTexture("Textures/Enemies/11-Park/Tank", 1, 1, 30, true, true, false);
         }
 
@@ -78,7 +78,7 @@ namespace Selvavan.Microbes.Enemies.Level11Park
 
         public override void Exit(Enemy enemy)
         {
-            AudioManager.StopSoundEffectInstance(AudioManager.SoundEffectKeys.Tank);
+            Microbes.AudioManager.StopSoundEffectInstance(AudioManager.SoundEffectKeys.Tank);
         }
 
         /// <summary>

@@ -33,8 +33,8 @@ namespace Selvavan.Microbes.Enemies.Level12Pentagon
             // with its sound.
             enemy.SetAnimationTexture(@"Textures/Enemies/12-Pentagon/MechSecretShoot", 3, 4, 30, true, false, false);
 
-            AudioManager.PlaySoundEffect(AudioManager.SoundEffectKeys.Bomb);
-            ObjectManager.AddObject(new Bomb(enemy.Position, enemy.Rotation, enemy.Scale / 4, 2, 3));
+            Microbes.AudioManager.PlaySoundEffect(AudioManager.SoundEffectKeys.Bomb);
+            Microbes.ObjectManager.AddObject(new Bomb(enemy.Position, enemy.Rotation, enemy.Scale / 4, 2, 3));
             // The handler is shared by every enemy using this state. The sender tells them apart,
             // and Exit unsubscribes so a later animation end does not trigger this transition
             // again.
