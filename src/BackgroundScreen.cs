@@ -43,9 +43,6 @@ namespace Selvavan.Microbes
             _animationPlayer = new AnimationPlayer("Videos/menu ", 1, 79, 20f, true);
             _animationPlayer.Play();
             _animationPlayer.Pause();
-
-            // Ends by aborting the calling thread, so call this only on a thread started for it.
-            Thread.CurrentThread.Abort();
         }
 
         public override void Draw(GameTime gameTime)
