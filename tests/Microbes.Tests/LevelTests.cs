@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
+using Selvavan.Microbes.Enemies.Level04Security;
+using Xunit;
+
+namespace Selvavan.Microbes.Tests
+{
+    /// <summary>
+    /// The game started as Program starts it, on a thread of its own that keeps its GL context:
+    /// one frame runs Initialize and LoadContent, then the tests' work runs on that thread.
+    /// Needs a display (xvfb-run, as the README's test command gives).
+    /// </summary>
+    public sealed class RunningGame : IDisposable
+    {
+        private readonly BlockingCollection<Action> _work = new BlockingCollection<Action>();
+        private readonly Thread _thread;
+
+        public RunningGame()
+        {
+            ExceptionDispatchInfo failure = null;
+            var started = new ManualResetEventSlim();
+            _thread = new Thread(() =>
+            {
+                Microbes game;
+                try
+                {
+                    game = new Microbes();
+                    // Xvfb offers no multisampled visual: ask for none, as a plain display would give.
+                    ((GraphicsDeviceManager)game.Services.GetService(typeof(IGraphicsDeviceManager))).PreferMultiSampling = false;
+                    game.RunOneFrame();
+                    // The options the title screen loads before any level starts.
+                    Microbes.Options = new Options();
+                }
+                catch (Exception e)
+                {
+                    failure = ExceptionDispatchInfo.Capture(e);
+                    started.Set();
+                    return;
+                }
+
+                started.Set();
+                foreach (Action action in _work.GetConsumingEnumerable())
+                {
+                    action();
+                }
+
+                game.Dispose();
+            });
+            _thread.Start();
+            started.Wait();
+            failure?.Throw();
+        }
+
+        /// <summary>
+        /// Runs the action on the game's thread and rethrows what it throws.
+        /// </summary>
+        public void Run(Action action)
+        {
+            ExceptionDispatchInfo failure = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                _work.Add(() =>
+                {
+                    try
+                    {
+                        action();
+                    }
+                    catch (Exception e)
+                    {
+                        failure = ExceptionDispatchInfo.Capture(e);
+                    }
+
+                    done.Set();
+                });
+                done.Wait();
+            }
+
+            failure?.Throw();
+        }
+
+        public void Dispose()
+        {
+            _work.CompleteAdding();
+            _thread.Join();
+        }
+    }
+
+    /// <summary>
+    /// The twelve maps in Content/Levels, loaded as the game loads them, and maps LevelReader
+    /// must refuse.
+    /// </summary>
+    [Collection("Game statics")]
+    public class LevelTests : IClassFixture<RunningGame>
+    {
+        private readonly RunningGame _game;
+
+        public LevelTests(RunningGame game)
+        {
+            _game = game;
+        }
+
+        /// <summary>
+        /// The level starts as the menu starts it (a GameplayScreen added to the screen manager
+        /// loads its map from the game's level list); loaded again through LevelReader it reports
+        /// success and holds the player, walls beyond the four edges, a path table, the level's own
+        /// enemy types and a goal not yet met; then a second of play moves some enemy.
+        /// </summary>
+        [Theory]
+        [InlineData(Level.L01Petri, "01-Petri", typeof(EatMass), new[] { 10, 11, 12, 13, 14, 15 })]
+        [InlineData(Level.L02LabTable, "02-LabTable", typeof(CollectPowerUps), new[] { 20, 21, 22, 23, 24 })]
+        [InlineData(Level.L03LabFloor, "03-LabFloor", typeof(LastManStanding), new[] { 30, 31, 32, 33 })]
+        [InlineData(Level.L04Security1, "04-Security1", typeof(GetToPoint), new[] { 40, 41, 42 })]
+        [InlineData(Level.L05Security2, "05-Security2", typeof(GetAwayFromPoint), new[] { 40, 41, 42 })]
+        [InlineData(Level.L06Farm, "06-Farm", typeof(KillThreshold), new[] { 60, 61, 62, 63, 64 })]
+        [InlineData(Level.L07Road, "07-Road", typeof(CollectPowerUps), new[] { 70 })]
+        [InlineData(Level.L08Bridge, "08-Bridge", typeof(GetToPoint), new[] { 70 })]
+        [InlineData(Level.L09City1, "09-City1", typeof(EatScientists), new[] { 80, 81, 82, 83 })]
+        [InlineData(Level.L10City2, "10-City2", typeof(KillThreshold), new[] { 80, 81, 82, 83 })]
+        [InlineData(Level.L11Park, "11-Park", typeof(Survival), new[] { 100, 101, 102, 103 })]
+        [InlineData(Level.L12Polygon, "12-Polygon", typeof(KillTarget), new[] { 103, 110 })]
+        public void LevelLoadsWithItsPlayerWallsEnemiesAndGoal(Level level, string map, Type goalType, int[] enemyTypes)
+        {
+            _game.Run(() =>
+            {
+                // Levels 5-12 need the full game; only a test may set the purchase check so.
+                Guide.IsTrialMode = level <= Level.L04Security1;
+                var screen = new GameplayScreen(level);
+                Microbes.ScreenManager.AddScreen(screen, null);
+                try
+                {
+                    Assert.NotNull(GameplayScreen.PlayerGork);
+
+                    GameplayScreen.FlushContent();
+                    LevelSuccessEvaluator goal;
+                    Assert.True(LevelReader.LoadLevel("Levels/" + map, out goal));
+
+                    var player = Assert.IsType<Gork>(Microbes.ObjectManager.FindObject("player"));
+                    Assert.True(Microbes.BarrierManager.Barriers.Count > 4);
+                    Assert.NotEmpty(PathManager.SearchGraph);
+                    var enemies = Microbes.ObjectManager.FindObjects(ObjectType.Enemy).ToList();
+                    var types = enemies.Select(e => (int)(e is Camera ? ((Camera)e).EnemyType : ((Enemy)e).EnemyType));
+                    Assert.Equal(enemyTypes, types.Distinct().OrderBy(t => t));
+
+                    GameplayScreen.PlayerGork = player;
+                    Assert.IsType(goalType, goal);
+                    Assert.False(goal.Success);
+                    Assert.False(goal.Success);
+                    var killTarget = goal as KillTarget;
+                    if (killTarget != null)
+                    {
+                        Assert.NotNull(Microbes.ObjectManager.FindObject(killTarget.ObjectToDestroy));
+                    }
+
+                    var movers = enemies.OfType<Enemy>().ToList();
+                    var starts = movers.Select(e => e.Position).ToList();
+                    var frame = TimeSpan.FromSeconds(1 / 60.0);
+                    for (int i = 0; i < 75; i++)
+                    {
+                        Microbes.UpdateManager.Update(frame, 1.0f);
+                        MessageDispatcher.Instance.DispatchDelayedMessages();
+                        goal.Update(new GameTime(TimeSpan.FromTicks(frame.Ticks * i), frame));
+                        Thread.Sleep(16);
+                    }
+
+                    Assert.Contains(movers, e => Vector2.Distance(e.Position, starts[movers.IndexOf(e)]) > 10);
+                    Assert.Same(player, Microbes.ObjectManager.FindObject("player"));
+                }
+                finally
+                {
+                    Microbes.ScreenManager.RemoveScreen(screen);
+                    Guide.IsTrialMode = true;
+                }
+            });
+        }
+
+        /// <summary>
+        /// LoadLevel reports failure for a level element without its time-out, and for a goal of
+        /// an unknown type.
+        /// </summary>
+        [Theory]
+        [InlineData("<level maxPlayerSize='3' startTitle='T' startMsg='M' hint='H' extentX='2048' extentY='2048' barrierBins='4'/>")]
+        [InlineData("<level maxPlayerSize='3' startTitle='T' startMsg='M' hint='H' extentX='2048' extentY='2048' barrierBins='4' timeOut='60'/><Success type='becomeHuge'/>")]
+        public void BrokenMapIsReportedAsAFailure(string elements)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "microbes-map-" + Guid.NewGuid().ToString("N"));
+            File.WriteAllText(path + ".map", "<map>" + elements + "</map>");
+            try
+            {
+                _game.Run(() =>
+                {
+                    LevelSuccessEvaluator goal;
+                    Assert.False(LevelReader.LoadLevel(path, out goal));
+                });
+            }
+            finally
+            {
+                File.Delete(path + ".map");
+            }
+        }
+    }
+}
