@@ -160,7 +160,7 @@ namespace Selvavan.Microbes.Tests
                     var movers = enemies.OfType<Enemy>().ToList();
                     var starts = movers.Select(e => e.Position).ToList();
                     var frame = TimeSpan.FromSeconds(1 / 60.0);
-                    for (int i = 0; i < 75; i++)
+                    for (int i = 0; i < 100; i++)
                     {
                         Microbes.UpdateManager.Update(frame, 1.0f);
                         MessageDispatcher.Instance.DispatchDelayedMessages();
