@@ -99,8 +99,10 @@ namespace Selvavan.Microbes
                 }
             }
 
-            // Runs only once, after the timer goes negative.
-            if (_timer < 0 && !_readyToStart)
+            // Runs only once, after the timer goes negative and the backdrop frames have loaded:
+            // MonoGame runs the loader's texture work on this thread, so EndTitleScreen's Join
+            // must not wait for it.
+            if (_timer < 0 && !_readyToStart && !_backgroundThread.IsAlive)
             {
                 _readyToStart = true;
                 _showMessage = true;
