@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
-using System.Runtime.ExceptionServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -12,82 +10,27 @@ using Xunit;
 namespace Selvavan.Microbes.Tests
 {
     /// <summary>
-    /// The game started as Program starts it, on a thread of its own that keeps its GL context:
-    /// one frame runs Initialize and LoadContent, then the tests' work runs on that thread.
-    /// Needs a display (xvfb-run, as the README's test command gives).
+    /// The game started as Program starts it, on the test games' thread: one frame runs
+    /// Initialize and LoadContent, then the level tests work with it on that thread.
     /// </summary>
     public sealed class RunningGame : IDisposable
     {
-        private readonly BlockingCollection<Action> _work = new BlockingCollection<Action>();
-        private readonly Thread _thread;
+        private Microbes _game;
 
         public RunningGame()
         {
-            ExceptionDispatchInfo failure = null;
-            var started = new ManualResetEventSlim();
-            _thread = new Thread(() =>
+            GameThread.Run(() =>
             {
-                Microbes game;
-                try
-                {
-                    game = new Microbes();
-                    // Xvfb offers no multisampled visual: ask for none, as a plain display would give.
-                    ((GraphicsDeviceManager)game.Services.GetService(typeof(IGraphicsDeviceManager))).PreferMultiSampling = false;
-                    game.RunOneFrame();
-                    // The options the title screen loads before any level starts.
-                    Microbes.Options = new Options();
-                }
-                catch (Exception e)
-                {
-                    failure = ExceptionDispatchInfo.Capture(e);
-                    started.Set();
-                    return;
-                }
-
-                started.Set();
-                foreach (Action action in _work.GetConsumingEnumerable())
-                {
-                    action();
-                }
-
-                game.Dispose();
+                _game = new Microbes();
+                _game.RunOneFrame();
+                // The options the title screen loads before any level starts.
+                Microbes.Options = new Options();
             });
-            _thread.Start();
-            started.Wait();
-            failure?.Throw();
-        }
-
-        /// <summary>
-        /// Runs the action on the game's thread and rethrows what it throws.
-        /// </summary>
-        public void Run(Action action)
-        {
-            ExceptionDispatchInfo failure = null;
-            using (var done = new ManualResetEventSlim())
-            {
-                _work.Add(() =>
-                {
-                    try
-                    {
-                        action();
-                    }
-                    catch (Exception e)
-                    {
-                        failure = ExceptionDispatchInfo.Capture(e);
-                    }
-
-                    done.Set();
-                });
-                done.Wait();
-            }
-
-            failure?.Throw();
         }
 
         public void Dispose()
         {
-            _work.CompleteAdding();
-            _thread.Join();
+            GameThread.Run(() => _game.Dispose());
         }
     }
 
@@ -98,13 +41,6 @@ namespace Selvavan.Microbes.Tests
     [Collection("Game statics")]
     public class LevelTests : IClassFixture<RunningGame>
     {
-        private readonly RunningGame _game;
-
-        public LevelTests(RunningGame game)
-        {
-            _game = game;
-        }
-
         /// <summary>
         /// The level starts as the menu starts it (a GameplayScreen added to the screen manager
         /// loads its map from the game's level list); loaded again through LevelReader it reports
@@ -126,7 +62,7 @@ namespace Selvavan.Microbes.Tests
         [InlineData(Level.L12Polygon, "12-Polygon", typeof(KillTarget), new[] { 103, 110 })]
         public void LevelLoadsWithItsPlayerWallsEnemiesAndGoal(Level level, string map, Type goalType, int[] enemyTypes)
         {
-            _game.Run(() =>
+            GameThread.Run(() =>
             {
                 // Levels 5-12 need the full game; only a test may set the purchase check so.
                 Guide.IsTrialMode = level <= Level.L04Security1;
@@ -192,7 +128,7 @@ namespace Selvavan.Microbes.Tests
             File.WriteAllText(path + ".map", "<map>" + elements + "</map>");
             try
             {
-                _game.Run(() =>
+                GameThread.Run(() =>
                 {
                     LevelSuccessEvaluator goal;
                     Assert.False(LevelReader.LoadLevel(path, out goal));

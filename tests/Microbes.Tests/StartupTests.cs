@@ -47,24 +47,28 @@ namespace Selvavan.Microbes.Tests
             bool sawMenu = false;
             bool backdropUnderMenu = false;
 
-            using (var game = new Microbes())
+            // On the test games' thread, where MonoGame keeps its UI thread and GL context.
+            GameThread.Run(() =>
             {
-                game.Components.Add(new Driver(game, screens =>
+                using (var game = new Microbes())
                 {
-                    if (!sawTitleFirst && screens.Length > 0)
+                    game.Components.Add(new Driver(game, screens =>
                     {
-                        sawTitleFirst = screens.All(s => s is TitleScreen);
-                    }
+                        if (!sawTitleFirst && screens.Length > 0)
+                        {
+                            sawTitleFirst = screens.All(s => s is TitleScreen);
+                        }
 
-                    // The menu counts once it is on top and the load of saved data has finished.
-                    var top = screens.LastOrDefault();
-                    sawMenu = top is MainMenuScreen && top.ScreenState == ScreenState.Active;
-                    backdropUnderMenu = sawMenu && screens.Any(s => s is BackgroundScreen);
-                    return sawMenu;
-                }));
+                        // The menu counts once it is on top and the load of saved data has finished.
+                        var top = screens.LastOrDefault();
+                        sawMenu = top is MainMenuScreen && top.ScreenState == ScreenState.Active;
+                        backdropUnderMenu = sawMenu && screens.Any(s => s is BackgroundScreen);
+                        return sawMenu;
+                    }));
 
-                game.Run();
-            }
+                    game.Run();
+                }
+            });
 
             Assert.True(sawTitleFirst, "the title screen was not the first screen up");
             Assert.True(sawMenu, "the main menu did not come up");
