@@ -10,37 +10,19 @@ using Xunit;
 namespace Selvavan.Microbes.Tests
 {
     /// <summary>
-    /// The game started as Program starts it, on the test games' thread: one frame runs
-    /// Initialize and LoadContent, then the level tests work with it on that thread.
-    /// </summary>
-    public sealed class RunningGame : IDisposable
-    {
-        private Microbes _game;
-
-        public RunningGame()
-        {
-            GameThread.Run(() =>
-            {
-                _game = new Microbes();
-                _game.RunOneFrame();
-                // The options the title screen loads before any level starts.
-                Microbes.Options = new Options();
-            });
-        }
-
-        public void Dispose()
-        {
-            GameThread.Run(() => _game.Dispose());
-        }
-    }
-
-    /// <summary>
     /// The twelve maps in Content/Levels, loaded as the game loads them, and maps LevelReader
     /// must refuse.
     /// </summary>
-    [Collection("Game statics")]
-    public class LevelTests : IClassFixture<RunningGame>
+    [Collection("Game")]
+    public class LevelTests
     {
+        private readonly GameFixture _game;
+
+        public LevelTests(GameFixture game)
+        {
+            _game = game;
+        }
+
         /// <summary>
         /// The level starts as the menu starts it (a GameplayScreen added to the screen manager
         /// loads its map from the game's level list); loaded again through LevelReader it reports
@@ -62,8 +44,14 @@ namespace Selvavan.Microbes.Tests
         [InlineData(Level.L12Polygon, "12-Polygon", typeof(KillTarget), new[] { 103, 110 })]
         public void LevelLoadsWithItsPlayerWallsEnemiesAndGoal(Level level, string map, Type goalType, int[] enemyTypes)
         {
-            GameThread.Run(() =>
+            _game.Run(() =>
             {
+                // The options LoadGameScreen gives when none are saved, if the title has not been passed yet.
+                if (Microbes.Options == null)
+                {
+                    Microbes.Options = new Options();
+                }
+
                 // Levels 5-12 need the full game; only a test may set the purchase check so.
                 Guide.IsTrialMode = level <= Level.L04Security1;
                 var screen = new GameplayScreen(level);
@@ -128,7 +116,7 @@ namespace Selvavan.Microbes.Tests
             File.WriteAllText(path + ".map", "<map>" + elements + "</map>");
             try
             {
-                GameThread.Run(() =>
+                _game.Run(() =>
                 {
                     LevelSuccessEvaluator goal;
                     Assert.False(LevelReader.LoadLevel(path, out goal));
