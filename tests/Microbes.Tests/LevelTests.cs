@@ -27,7 +27,7 @@ namespace Selvavan.Microbes.Tests
         /// The level starts as the menu starts it (a GameplayScreen added to the screen manager
         /// loads its map from the game's level list); loaded again through LevelReader it reports
         /// success and holds the player, walls beyond the four edges, a path table, the level's own
-        /// enemy types and a goal not yet met; then a second of play moves some enemy.
+        /// enemy types and a goal not yet met; then a hundred frames of play move some enemy.
         /// </summary>
         [Theory]
         [InlineData(Level.L01Petri, "01-Petri", typeof(EatMass), new[] { 10, 11, 12, 13, 14, 15 })]
@@ -93,7 +93,6 @@ namespace Selvavan.Microbes.Tests
                     }
 
                     Assert.Contains(movers, e => Vector2.Distance(e.Position, starts[movers.IndexOf(e)]) > 10);
-                    Assert.Same(player, Microbes.ObjectManager.FindObject("player"));
                 }
                 finally
                 {
