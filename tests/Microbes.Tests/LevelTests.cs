@@ -74,7 +74,6 @@ namespace Selvavan.Microbes.Tests
                     GameplayScreen.PlayerGork = player;
                     Assert.IsType(goalType, goal);
                     Assert.False(goal.Success);
-                    Assert.False(goal.Success);
                     var killTarget = goal as KillTarget;
                     if (killTarget != null)
                     {
@@ -97,6 +96,31 @@ namespace Selvavan.Microbes.Tests
                 finally
                 {
                     Microbes.ScreenManager.RemoveScreen(screen);
+                    Guide.IsTrialMode = true;
+                }
+            });
+        }
+
+        /// <summary>
+        /// The purchase check: unpaid, only the four trial levels are offered; paid, all twelve.
+        /// </summary>
+        [Fact]
+        public void TrialModeOffersOnlyTheTrialLevels()
+        {
+            _game.Run(() =>
+            {
+                Assert.True(Guide.IsTrialMode);
+                new GameplayScreen(Level.L01Petri);
+                Assert.Equal(Level.L04Security1, GameplayScreen.LastAvailableLevel);
+
+                Guide.IsTrialMode = false;
+                try
+                {
+                    new GameplayScreen(Level.L01Petri);
+                    Assert.Equal(Level.L12Polygon, GameplayScreen.LastAvailableLevel);
+                }
+                finally
+                {
                     Guide.IsTrialMode = true;
                 }
             });
