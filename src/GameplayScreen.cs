@@ -454,8 +454,8 @@ namespace Selvavan.Microbes
                             ScreenManager.AddScreen(new LevelCompletionScreen(successfulCompletion), null);
                             LevelCompletionScreenShown = true;
                             // The best level reached only ever increases, so replaying an earlier
-                            // level does not lower it.
-                            if (CurrentLevel > LastCompletedLevel)
+                            // level does not lower it; a lost level is not completed.
+                            if (successfulCompletion && CurrentLevel > LastCompletedLevel)
                             {
                                 LastCompletedLevel = CurrentLevel;
                             }
