@@ -238,8 +238,10 @@ namespace Selvavan.Microbes
 
         void ResumeGameMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            // Saving is handed to a separate screen before this one closes.
+            // Saving is handed to a separate screen before this one closes. The pause menu that
+            // opened this screen left the audio hushed; resuming play lifts it.
             ScreenManager.AddScreen(new SaveOptionsScreen(), ControllingPlayer);
+            Microbes.AudioManager.Hush = false;
             ExitScreen();
         }
 
