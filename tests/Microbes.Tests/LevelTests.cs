@@ -127,6 +127,49 @@ namespace Selvavan.Microbes.Tests
         }
 
         /// <summary>
+        /// A level ends as play ends it: the completion screen comes up, and only a won level
+        /// counts as completed (which opens the next in Choose a Level); a lost one does not.
+        /// </summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void OnlyAWonLevelCountsAsCompleted(bool won)
+        {
+            _game.Run(() =>
+            {
+                if (Microbes.Options == null)
+                {
+                    Microbes.Options = new Options();
+                }
+                Microbes.CurrentSaveData = null;
+                Microbes.ScreenManager.AddScreen(new GameplayScreen(Level.L01Petri), PlayerIndex.One);
+            });
+            try
+            {
+                _game.RunUntil(() => _game.Screen<LevelStartScreen>() != null);
+                _game.Run(() =>
+                {
+                    _game.Screen<LevelStartScreen>().ExitScreen();
+                    if (won)
+                        StatisticsManager.CurrentLevelStatistics.MassEaten = 1f;
+                    else
+                        GameplayScreen.PlayerGork.MarkedForDeath = true;
+                });
+                _game.RunUntil(() => _game.Screen<LevelCompletionScreen>() != null);
+                _game.Run(() => Assert.Equal(won ? Level.L01Petri : (Level)(-1), GameplayScreen.LastCompletedLevel));
+            }
+            finally
+            {
+                _game.Run(() =>
+                {
+                    foreach (var screen in Microbes.ScreenManager.GetScreens().Where(s => s is GameplayScreen || s is LevelStartScreen || s is LevelCompletionScreen))
+                        Microbes.ScreenManager.RemoveScreen(screen);
+                    Microbes.CurrentSaveData = null;
+                });
+            }
+        }
+
+        /// <summary>
         /// LoadLevel reports failure for a level element without its time-out, and for a goal of
         /// an unknown type.
         /// </summary>
