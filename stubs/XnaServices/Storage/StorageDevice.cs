@@ -4,6 +4,7 @@
 // at once; each container is a folder inside it.
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
 
 namespace Microsoft.Xna.Framework.Storage
@@ -45,7 +46,7 @@ namespace Microsoft.Xna.Framework.Storage
                                         AppDomain.CurrentDomain.FriendlyName);
             }
             Directory.CreateDirectory(rootPath);
-            return new CompletedAsyncResult(new StorageDevice(rootPath), callback, state);
+            return Task.FromResult(new StorageDevice(rootPath));
         }
 
         /// <summary>
@@ -53,7 +54,7 @@ namespace Microsoft.Xna.Framework.Storage
         /// </summary>
         public static StorageDevice EndShowSelector(IAsyncResult result)
         {
-            return (StorageDevice)((CompletedAsyncResult)result).Value;
+            return ((Task<StorageDevice>)result).Result;
         }
 
         /// <summary>
@@ -63,7 +64,7 @@ namespace Microsoft.Xna.Framework.Storage
         {
             string path = Path.Combine(_rootPath, displayName);
             Directory.CreateDirectory(path);
-            return new CompletedAsyncResult(new StorageContainer(path), callback, state);
+            return Task.FromResult(new StorageContainer(path));
         }
 
         /// <summary>
@@ -71,7 +72,7 @@ namespace Microsoft.Xna.Framework.Storage
         /// </summary>
         public StorageContainer EndOpenContainer(IAsyncResult result)
         {
-            return (StorageContainer)((CompletedAsyncResult)result).Value;
+            return ((Task<StorageContainer>)result).Result;
         }
     }
 }
