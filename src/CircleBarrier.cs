@@ -73,6 +73,11 @@ namespace Selvavan.Microbes
         /// </value>
         public Circle Circle { get; set; }
 
+        /// <summary>
+        /// Gets the centre of the circle, around which its outline is drawn.
+        /// </summary>
+        public Vector2 Position { get { return Circle.Position; } }
+
         public CircleBarrier(Vector2 position, float radius, Color color, int weight, int drawOrder)
         {
             Circle = new Circle(position, radius);

@@ -575,9 +575,12 @@ namespace Selvavan.Microbes
                     );
 
                 // Make a copy of the list of objects to avoid concurrent modification problems.
-                IDrawableObject[] drawableObjects = Microbes.ObjectManager.DrawableObjects.ToArray();
+                // The barriers are drawn among them by their draw order.
+                var drawableObjects = Microbes.ObjectManager.DrawableObjects.Select(o => new { o.DrawOrder, o.Position, Draw = (Action<GameTime, float, Vector2>)o.Draw })
+                    .Concat(Microbes.BarrierManager.Barriers.Select(b => new { b.DrawOrder, b.Position, Draw = (Action<GameTime, float, Vector2>)b.Draw }))
+                    .OrderBy(d => d.DrawOrder).ToArray();
                 // Draw all draw-able objects in the game in order.
-                foreach (IDrawableObject drawableObject in drawableObjects)
+                foreach (var drawableObject in drawableObjects)
                 {
                     var drawPosition = ((drawableObject.Position - CameraPosition) * ColinsOtherCameraScale) + HalfScreenSize;
                     drawableObject.Draw(gameTime, ColinsOtherCameraScale, drawPosition);

@@ -34,6 +34,11 @@ namespace Selvavan.Microbes
 
         int DrawOrder { get; }
 
+        /// <summary>
+        /// The point Draw is handed on screen: a line's start, a circle's centre.
+        /// </summary>
+        Vector2 Position { get; }
+
         void Draw(GameTime gameTime, float scale, Vector2 position);
 
         bool Intersects(Line line);
