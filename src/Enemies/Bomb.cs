@@ -54,7 +54,9 @@ namespace Selvavan.Microbes.Enemies
                     _boundingCircle.Radius = Scale*16;
                     if (!GameplayScreen.PlayerGork.InvinciblePowerUpActive)
                     {
-                        var overlap = GameplayScreen.PlayerGork.CollisionCircle.Overlap(_boundingCircle);
+                        // The band is at most the player's radius wide: a blast that covers the
+                        // player costs the whole disc.
+                        var overlap = MathHelper.Min(GameplayScreen.PlayerGork.CollisionCircle.Overlap(_boundingCircle), GameplayScreen.PlayerGork.CollisionCircle.Radius);
                         if (overlap > 0)
                         {
                             GameplayScreen.PlayerGork.StateMachine.ChangeState(MicrobeInjuredState.Instance);

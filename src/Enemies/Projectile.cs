@@ -95,8 +95,9 @@ namespace Selvavan.Microbes.Enemies
             if (!GameplayScreen.PlayerGork.InvinciblePowerUpActive)
             {
                 // The explosion can still hurt Gork, since this check runs during flight and after
-                // the blast.
-                float overlap = GameplayScreen.PlayerGork.CollisionCircle.Overlap(this._boundingCircle);
+                // the blast. The band is at most the player's radius wide: a blast that covers the
+                // player costs the whole disc.
+                float overlap = MathHelper.Min(GameplayScreen.PlayerGork.CollisionCircle.Overlap(this._boundingCircle), GameplayScreen.PlayerGork.CollisionCircle.Radius);
                 if (overlap > 0)
                 {
                     // Reaccionar por dano.
