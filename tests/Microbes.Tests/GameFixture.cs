@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace Selvavan.Microbes.Tests
@@ -90,6 +91,86 @@ namespace Selvavan.Microbes.Tests
         public T Screen<T>() where T : GameScreen
         {
             return Microbes.ScreenManager.GetScreens().OfType<T>().FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The screen of the given type that is receiving input, once there is one.
+        /// </summary>
+        public T WaitFor<T>() where T : GameScreen
+        {
+            T screen = null;
+            RunUntil(() => (screen = Microbes.ScreenManager.GetScreens().OfType<T>().FirstOrDefault(s => s.IsActive)) != null);
+            return screen;
+        }
+
+        /// <summary>
+        /// Hands the screen a press of each key in turn, each once the screen receives input.
+        /// </summary>
+        public void Press(GameScreen screen, params Keys[] keys)
+        {
+            foreach (Keys key in keys)
+            {
+                RunUntil(() => screen.IsActive);
+                Run(() => screen.HandleInput(Pressed(key)));
+            }
+        }
+
+        /// <summary>
+        /// Input in which the key has just gone down.
+        /// </summary>
+        public static InputState Pressed(Keys key)
+        {
+            var input = new InputState();
+            input.currentKeyboardStates[0] = new KeyboardState(key);
+            return input;
+        }
+
+        /// <summary>
+        /// Passes the title screen with Enter, as a player starts, and waits for the main menu it
+        /// opens once saved data is loaded. Once the game's own title has been passed, a new one is
+        /// put up as the game puts up its first.
+        /// </summary>
+        internal MainMenuScreen MainMenu()
+        {
+            TitleScreen title = null;
+            Run(() =>
+            {
+                title = Screen<TitleScreen>();
+                if (title == null)
+                {
+                    title = new TitleScreen();
+                    Microbes.ScreenManager.AddScreen(title, null);
+                }
+            });
+
+            // Enter is ignored until the title has shown for its minimum time.
+            RunUntil(() => title.HandleInput(Pressed(Keys.Enter)));
+            return WaitFor<MainMenuScreen>();
+        }
+
+        /// <summary>
+        /// Starts the level from the main menu as Play does, and begins play on its start screen.
+        /// </summary>
+        internal GameplayScreen StartLevel(Level level)
+        {
+            MainMenu();
+            Run(() => LoadingScreen.Load(Microbes.ScreenManager, true, PlayerIndex.One, new GameplayScreen(level)));
+            Press(WaitFor<LevelStartScreen>(), Keys.Enter);
+            GameplayScreen screen = WaitFor<GameplayScreen>();
+            RunUntil(() => screen.ScreenState == ScreenState.Active);
+            return screen;
+        }
+
+        /// <summary>
+        /// Takes every screen off, so the next test starts from a title of its own.
+        /// </summary>
+        public void Clear()
+        {
+            Run(() =>
+            {
+                foreach (GameScreen screen in Microbes.ScreenManager.GetScreens())
+                    Microbes.ScreenManager.RemoveScreen(screen);
+            });
         }
 
         public void Dispose()

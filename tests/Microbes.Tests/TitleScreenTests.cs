@@ -1,4 +1,3 @@
-using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace Selvavan.Microbes.Tests
@@ -16,22 +15,13 @@ namespace Selvavan.Microbes.Tests
         [Fact]
         public void EnterOnTheTitleScreenLoadsSavedDataAndOpensTheMainMenu()
         {
-            TitleScreen title = _game.Screen<TitleScreen>();
-            Assert.NotNull(title);
+            _game.MainMenu();
 
-            // Enter is ignored until the title has shown for its minimum time.
-            _game.RunUntil(() => title.HandleInput(EnterPressed()));
-
-            _game.RunUntil(() => _game.Screen<MainMenuScreen>() != null && _game.Screen<LoadGameScreen>() == null);
-            Assert.NotNull(_game.Screen<BackgroundScreen>());
-            Assert.NotNull(Microbes.Options);
-        }
-
-        private static InputState EnterPressed()
-        {
-            var input = new InputState();
-            input.currentKeyboardStates[0] = new KeyboardState(Keys.Enter);
-            return input;
+            _game.Run(() =>
+            {
+                Assert.NotNull(_game.Screen<BackgroundScreen>());
+                Assert.NotNull(Microbes.Options);
+            });
         }
     }
 }
