@@ -99,10 +99,10 @@ namespace Selvavan.Microbes
         {
             if (_lineTexture == null)
             {
-                // A 1x1 texture stretched per segment draws the lines; it is static and created
-                // only once.
+                // A 1x1 white texture stretched per segment draws the lines; it is static and
+                // created only once, so each barrier tints it with its own colour.
                 _lineTexture = new Texture2D(Microbes.ScreenManager.GraphicsDevice, 1, 1, false, SurfaceFormat.Color);
-                var colors = new[] { Color };
+                var colors = new[] { Microsoft.Xna.Framework.Color.White };
                 _lineTexture.SetData(colors);
             }
             var spriteBatch = Microbes.ScreenManager.SpriteBatch;
@@ -113,7 +113,7 @@ namespace Selvavan.Microbes
                 float rotation = (float)System.Math.Atan2(line.Direction.Y, line.Direction.X);
                 // Segments are drawn relative to the first line's start at the given position. The
                 // Y origin of 0.5 centres the Weight-pixel thickness on the line.
-                spriteBatch.Draw(_lineTexture, position + (line.Start - _spline.Lines[0].Start) * scale, null, Microsoft.Xna.Framework.Color.White, rotation, Vector2.UnitY * 0.5f,
+                spriteBatch.Draw(_lineTexture, position + (line.Start - _spline.Lines[0].Start) * scale, null, Color, rotation, Vector2.UnitY * 0.5f,
                     new Vector2(length * scale, Weight), SpriteEffects.None, 0);
             }
             spriteBatch.End();
