@@ -378,19 +378,20 @@ namespace Selvavan.Microbes
                     }
                 }
 
-                // Make sure the current index is within range.
-                while (this._currentIndex >= this._animationFrameCount)
+                // Make sure the current index is within range. A non-looping animation is not
+                // wrapped: its index runs on past the end, so it shows its last frame and its end
+                // is seen only once.
+                while (this._looping && this._currentIndex >= this._animationFrameCount)
                 {
-                    // Non-looping animations also wrap to frame 0 here; they do not stop on the
-                    // last frame.
                     this._currentIndex -= this._animationFrameCount;
                 }
             }
 
             // Draw the texture.
-            int row = this._currentIndex / this._animationColumns;
+            int frame = System.Math.Min(this._currentIndex, this._animationFrameCount - 1);
+            int row = frame / this._animationColumns;
             // Frames are read row by row; for example, index 7 with 4 columns is row 1, column 3.
-            int column = this._currentIndex % this._animationColumns;
+            int column = frame % this._animationColumns;
             SpriteBatch spriteBatch = Microbes.ScreenManager.SpriteBatch;
 
             spriteBatch.Begin();

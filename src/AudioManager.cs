@@ -169,16 +169,17 @@ namespace Selvavan.Microbes
 				// twice.
 				if (value && !_hush)
 				{
-					// These calls don't check Mute; hushing while muted resets
-					// SoundEffect.MasterVolume from 0 to the hushed level, though music stays
-					// muted through MediaPlayer.IsMuted.
+					// Music stays muted through MediaPlayer.IsMuted; effects keep master volume 0
+					// while muted.
 					SetMusicVolume(MasterMusicVolume * HUSH_FACTOR);
-					SetSoundEffectVolume(MasterSoundEffectsVolume * HUSH_FACTOR);
+					if (!Mute)
+						SetSoundEffectVolume(MasterSoundEffectsVolume * HUSH_FACTOR);
 				}
 				else if (!value && _hush)
 				{
 					SetMusicVolume(MasterMusicVolume);
-					SetSoundEffectVolume(MasterSoundEffectsVolume);
+					if (!Mute)
+						SetSoundEffectVolume(MasterSoundEffectsVolume);
 				}
 				_hush = value;
 			}
@@ -199,9 +200,10 @@ namespace Selvavan.Microbes
 				else if (!value && _mute)
 				{
 					MediaPlayer.IsMuted = false;
-					// Unmuting restores full effect volume even if Hush is on, so the hush factor
-					// is lost for effects until Hush is toggled.
-					SetSoundEffectVolume(MasterSoundEffectsVolume);
+					// Unmuting applies the master volumes, which may have changed while muted,
+					// hushed if Hush is on.
+					SetMusicVolume(MasterMusicVolume * (Hush ? HUSH_FACTOR : 1f));
+					SetSoundEffectVolume(MasterSoundEffectsVolume * (Hush ? HUSH_FACTOR : 1f));
 				}
 				_mute = value;
 			}
@@ -241,9 +243,9 @@ namespace Selvavan.Microbes
 			private set
 			{
 				_relativeMusicVolume = value;
-				// Reapplies the master volume so the new relative factor is heard at once; this
-				// ignores Hush and Mute.
-				SetMusicVolume(MasterMusicVolume);
+				// Reapplies the master volume so the new relative factor is heard at once, hushed
+				// if Hush is on; Mute keeps the player muted.
+				SetMusicVolume(MasterMusicVolume * (Hush ? HUSH_FACTOR : 1f));
 			}
 		}
 
@@ -289,10 +291,9 @@ namespace Selvavan.Microbes
 			SetSoundEffect(SoundEffectKeys.Bomb, new Tuple<SoundEffect, float>(bomb, 1f));
 			var bombInstance = bomb.CreateInstance();
 			bombInstance.IsLooped = false;
-			// Instance volume is multiplied by the master volume at creation only; later master
-			// changes reach instances through SoundEffect.MasterVolume, which is applied on top,
-			// so the master is counted twice at this point.
-			bombInstance.Volume = 1f * MasterSoundEffectsVolume;
+			// Instance volume is relative; the master volume reaches instances through
+			// SoundEffect.MasterVolume, as it does other effects.
+			bombInstance.Volume = 1f;
 			SetSoundEffectInstance(SoundEffectKeys.Bomb, bombInstance);
 
 			var bullet = Microbes.Instance.Content.Load<SoundEffect>("Sounds/Effects/bullet");
@@ -303,7 +304,7 @@ namespace Selvavan.Microbes
 			var carInstance = car.CreateInstance();
 			// Looped instances keep playing until StopSoundEffectInstance is called for their key.
 			carInstance.IsLooped = true;
-			carInstance.Volume = 1f * MasterSoundEffectsVolume;
+			carInstance.Volume = 1f;
 			SetSoundEffectInstance(SoundEffectKeys.Car, carInstance);
 
 			var chicken = Microbes.Instance.Content.Load<SoundEffect>("Sounds/Effects/Chicken");
@@ -313,7 +314,7 @@ namespace Selvavan.Microbes
 			SetSoundEffect(SoundEffectKeys.CrowdScream, new Tuple<SoundEffect, float>(crowdScream, 0.5f));
 			var crowdScreamInstance = crowdScream.CreateInstance();
 			crowdScreamInstance.IsLooped = false;
-			crowdScreamInstance.Volume = 1f * MasterSoundEffectsVolume;
+			crowdScreamInstance.Volume = 1f;
 			SetSoundEffectInstance(SoundEffectKeys.CrowdScream, crowdScreamInstance);
 
 			var goat = Microbes.Instance.Content.Load<SoundEffect>("Sounds/Effects/Goat");
@@ -329,7 +330,7 @@ namespace Selvavan.Microbes
 			SetSoundEffect(SoundEffectKeys.GorkHurt, new Tuple<SoundEffect, float>(gorkHurt, 1f));
 			var gorkHurtInstance = gorkHurt.CreateInstance();
 			gorkHurtInstance.IsLooped = false;
-			gorkHurtInstance.Volume = 1f * MasterSoundEffectsVolume;
+			gorkHurtInstance.Volume = 1f;
 			SetSoundEffectInstance(SoundEffectKeys.GorkHurt, gorkHurtInstance);
 
 			var gorkSpit = Microbes.Instance.Content.Load<SoundEffect>("Sounds/Effects/gorkSpit");
@@ -339,7 +340,7 @@ namespace Selvavan.Microbes
 			SetSoundEffect(SoundEffectKeys.Jet, new Tuple<SoundEffect, float>(jet, 1f));
 			var jetInstance = jet.CreateInstance();
 			jetInstance.IsLooped = true;
-			jetInstance.Volume = 1f * MasterSoundEffectsVolume;
+			jetInstance.Volume = 1f;
 			SetSoundEffectInstance(SoundEffectKeys.Jet, jetInstance);
 
 			var laser1 = Microbes.Instance.Content.Load<SoundEffect>("Sounds/Effects/laser1");
@@ -372,14 +373,14 @@ namespace Selvavan.Microbes
 			SetSoundEffect(SoundEffectKeys.Siren1, new Tuple<SoundEffect, float>(siren1, 0.5f));
 			var siren1Instance = siren1.CreateInstance();
 			siren1Instance.IsLooped = true;
-			siren1Instance.Volume = 1f * MasterSoundEffectsVolume;
+			siren1Instance.Volume = 1f;
 			SetSoundEffectInstance(SoundEffectKeys.Siren1, siren1Instance);
 
 			var siren2 = Microbes.Instance.Content.Load<SoundEffect>("Sounds/Effects/siren2");
 			SetSoundEffect(SoundEffectKeys.Siren2, new Tuple<SoundEffect, float>(siren2, 0.5f));
 			var siren2Instance = siren2.CreateInstance();
 			siren2Instance.IsLooped = true;
-			siren2Instance.Volume = 1f * MasterSoundEffectsVolume;
+			siren2Instance.Volume = 1f;
 			SetSoundEffectInstance(SoundEffectKeys.Siren2, siren2Instance);
 
 			var tank = Microbes.Instance.Content.Load<SoundEffect>("Sounds/Effects/tank");
@@ -388,7 +389,7 @@ namespace Selvavan.Microbes
 			tankInstance.IsLooped = true;
 			// The tank loop gets 0.75 of the master volume, e.g. 0.75 with the default master of
 			// 1.
-			tankInstance.Volume = 0.75f * MasterSoundEffectsVolume;
+			tankInstance.Volume = 0.75f;
 			SetSoundEffectInstance(SoundEffectKeys.Tank, tankInstance);
 
 			var tankShoot = Microbes.Instance.Content.Load<SoundEffect>("Sounds/Effects/tankShoot");

@@ -76,8 +76,8 @@ namespace Selvavan.Microbes
             //the cached textures.
             if (!_playCache)
             {
-                // Reports Playing as soon as the player's position reads zero at start.
-                if (_videoPlayer.PlayPosition.TotalMilliseconds == 0)
+                // Reports Playing while the video player plays the first pass.
+                if (_videoPlayer.State == MediaState.Playing)
                 {
                     State = MediaState.Playing;
                 }
@@ -156,8 +156,9 @@ namespace Selvavan.Microbes
         {
             //Copy the contents of from to '_VideoTextureCache[index]'
             from.GetData<Color>(buffer);
-            // A new texture is made per copy; an index copied twice gets a fresh texture.
-            _videoTextureCache[index] = new Texture2D(Microbes.ScreenManager.GraphicsDevice, from.Width, from.Height);
+            // A texture is made on an index's first copy; copying the index again reuses it.
+            if (_videoTextureCache[index] == null)
+                _videoTextureCache[index] = new Texture2D(Microbes.ScreenManager.GraphicsDevice, from.Width, from.Height);
             _videoTextureCache[index].SetData<Color>(buffer);
         }
     }

@@ -48,17 +48,14 @@ namespace Selvavan.Microbes
         {
             get
             {
-                var enemies = Microbes.ObjectManager.FindObjects(ObjectType.Enemy);
-                // No goal marker while any enemy remains; after that it points at the origin.
-                if (enemies.Count != 0)
-                    return null;
-                return Vector2.Zero;
+                // The marker points at the point to get away from.
+                return TargetPoint;
             }
         }
 
         public override string GoalText
         {
-            get { return "Kill all enemies"; }
+            get { return "Get Away"; }
         }
     }
 }

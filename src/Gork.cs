@@ -249,8 +249,8 @@ namespace Selvavan.Microbes
             {
 			    if (value)
 			    {
-			        // Repeat pickups add time and halve the vision of every enemy present now. A
-			        // single expiry doubles vision only once and lowers the count by one.
+			        // Repeat pickups add time and halve the vision of every enemy present now. Expiry
+			        // undoes every halving and clears the count.
 			        _stealthPlus50PercentPowerUpTime += 10f;
 			        _stealthPlus50PercentIncrement++;
 
@@ -260,9 +260,11 @@ namespace Selvavan.Microbes
 			            Enemy enemy = gameObject as Enemy;
 			            if (enemy != null)
 			            {
-			                enemy.VisionRadius *= 1/2f;
+			                // Both radii are read scaled by the enemy's Scale but stored per unit of
+			                // Scale, so the scale is taken out again before storing.
+			                enemy.VisionRadius = enemy.VisionRadius / enemy.Scale / 2f;
 			                // The squared radius has to be kept in step with VisionRadius.
-			                enemy.VisionRadiusSquared = enemy.VisionRadius*enemy.VisionRadius;
+			                enemy.VisionRadiusSquared = enemy.VisionRadius*enemy.VisionRadius / (enemy.Scale*enemy.Scale);
 			            }
 			        }
 
@@ -270,7 +272,6 @@ namespace Selvavan.Microbes
 			    else
 			    {
 			        _stealthPlus50PercentPowerUpTime = 0;
-			        _stealthPlus50PercentIncrement--;
 
                     List<IGameObject> enemies = Microbes.ObjectManager.FindObjects(ObjectType.Enemy);
                     foreach (IGameObject gameObject in enemies)
@@ -278,10 +279,11 @@ namespace Selvavan.Microbes
                         Enemy enemy = gameObject as Enemy;
                         if (enemy != null)
                         {
-                            enemy.VisionRadius *= 2;
-                            enemy.VisionRadiusSquared = enemy.VisionRadius * enemy.VisionRadius;
+                            enemy.VisionRadius = enemy.VisionRadius / enemy.Scale * (float)System.Math.Pow(2, _stealthPlus50PercentIncrement);
+                            enemy.VisionRadiusSquared = enemy.VisionRadius * enemy.VisionRadius / (enemy.Scale * enemy.Scale);
                         }
                     }
+			        _stealthPlus50PercentIncrement = 0;
 			    }
 			}
 		}
@@ -324,8 +326,8 @@ namespace Selvavan.Microbes
 			    if (value)
 			    {
 			        _enemyAggressionReduced25PercentPowerUpTime += 10f;
-			        // Only enemies that exist now are scaled. Expiry divides by 3/4 once per
-			        // expiry, for the enemies that exist then.
+			        // Only enemies that exist now are scaled. Expiry undoes every stacked 3/4 for
+			        // the enemies that exist then, and clears the count.
 			        _enemyAggressionReduced25PercentIncrement++;
 
                     List<IGameObject> enemies = Microbes.ObjectManager.FindObjects(ObjectType.Enemy);
@@ -341,7 +343,6 @@ namespace Selvavan.Microbes
 			    else
 			    {
 			        _enemyAggressionReduced25PercentPowerUpTime = 0;
-			        _enemyAggressionReduced25PercentIncrement--;
 
                     List<IGameObject> enemies = Microbes.ObjectManager.FindObjects(ObjectType.Enemy);
                     foreach (IGameObject gameObject in enemies)
@@ -349,9 +350,10 @@ namespace Selvavan.Microbes
                         Enemy enemy = gameObject as Enemy;
                         if (enemy != null)
                         {
-                            enemy.AggressionFactor /= (3/4f);
+                            enemy.AggressionFactor /= EnemyAggressionReduced25PercentIncrement;
                         }
                     }
+			        _enemyAggressionReduced25PercentIncrement = 0;
 			    }
 			}
 		}
@@ -391,7 +393,6 @@ namespace Selvavan.Microbes
 			    else
 			    {
 			        _enemySpeedMinus25PercentPowerUpTime = 0;
-			        _enemySpeedMinus25PercentIncrement--;
 
                     List<IGameObject> enemies = Microbes.ObjectManager.FindObjects(ObjectType.Enemy);
                     foreach (IGameObject gameObject in enemies)
@@ -399,9 +400,10 @@ namespace Selvavan.Microbes
                         Enemy enemy = gameObject as Enemy;
                         if (enemy != null)
                         {
-                            enemy.Speed /= (3 / 4f);
+                            enemy.Speed /= EnemySpeedMinus25PercentIncrement;
                         }
                     }
+			        _enemySpeedMinus25PercentIncrement = 0;
 			    }
 			}
         }
@@ -475,11 +477,11 @@ namespace Selvavan.Microbes
         }
         /// <summary>
         /// Adds (or, with a negative value, removes) area by treating the sprite as a disc. Stops
-        /// growing once past the maximum player size.
+        /// growing once past the maximum player size, but can still shrink.
         /// </summary>
         public void AddArea(float area)
         {
-            if (Scale > GameplayScreen.MaximumPlayerSize)
+            if (area > 0 && Scale > GameplayScreen.MaximumPlayerSize)
             {
                 return;
             }

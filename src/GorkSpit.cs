@@ -107,9 +107,9 @@ namespace Selvavan.Microbes
                 StatisticsManager.AddEnemyDestroyed();
                 // Spit knocks the car back to the start of its route.
                 enemy.Path = null;
-                // A null route, or one with more than two points, removes the car instead of
-                // resetting it.
-                if (enemy.Route == null || enemy.Route.Count > 2)
+                // A car with no route to go back along, null or shorter than two points, is
+                // removed instead.
+                if (enemy.Route == null || enemy.Route.Count < 2)
                   enemy.MarkedForDeath = true;
                 else
                 {

@@ -69,7 +69,8 @@ namespace Selvavan.Microbes
 			settings.IgnoreComments = true;
 
 			// Create an XML Reader, pointed at the file.
-			XmlReader reader = XmlReader.Create(filename, settings);
+			// The using declaration closes the file also when a conversion below throws.
+			using XmlReader reader = XmlReader.Create(filename, settings);
 
 			// As long as there is more to read, loop through
 			// and create XMLElements out of each item in the file.
@@ -190,8 +191,6 @@ namespace Selvavan.Microbes
 				}
 			}
 
-			// The reader is closed only on this path. An exception from any Convert call above
-			// leaves the method before this line.
 			reader.Close();
 			return success;
 		}

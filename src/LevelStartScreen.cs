@@ -86,8 +86,9 @@ namespace Selvavan.Microbes
 
                     while (words.Count > 0)
                     {
-                        // the combined lines are not too long, so add the current word
-                        if (font.MeasureString(builder + " " + words.Peek()).X < Length * 0.8f)
+                        // the combined lines are not too long, so add the current word; a word
+                        // too long for any line gets a line of its own
+                        if (builder.Length == 0 || font.MeasureString(builder + " " + words.Peek()).X < Length * 0.8f)
                         {
                             // Each word is added with a leading space, so every wrapped line
                             // begins with a space. The width limit is 80% of the safe width, for

@@ -209,13 +209,13 @@ namespace Selvavan.Microbes
         /// <returns>true/false regarding whether the two eyes can see each other without collinsion from a barrier or not</returns>
         public static bool IsBlocked(Vector2 sourcePosition, Vector2 targetPosition, float radius)
         {
-            // The offset runs along the line of travel, scaled to radius. For source (0,0), target
-            // (10,0) and radius 2 the offset is (2,0), so the segments checked are (0,0)-(10,0),
-            // (2,0)-(12,0) and (-2,0)-(8,0). The check counts as blocked if any of the three hits
+            // The offset runs across the line of travel, scaled to radius. For source (0,0), target
+            // (10,0) and radius 2 the offset is (0,2), so the segments checked are (0,0)-(10,0),
+            // (0,2)-(10,2) and (0,-2)-(10,-2). The check counts as blocked if any of the three hits
             // a barrier.
             Vector2 unitVector = targetPosition - sourcePosition;
             unitVector.Normalize();
-            Vector2 offset = unitVector * radius;
+            Vector2 offset = new Vector2(-unitVector.Y, unitVector.X) * radius;
 
             return Microbes.BarrierManager.Intersects(sourcePosition, targetPosition)
                 || Microbes.BarrierManager.Intersects(sourcePosition + offset, targetPosition + offset)
@@ -379,13 +379,15 @@ namespace Selvavan.Microbes
             Vector2 currentLaserStartPoint = sourcePosition;
             Vector2 nextLaserStartPoint;
 
-            // Each pass jumps to the farthest point in clear sight of the current one. The loop
-            // stops at the first point that can't be seen, and any points still in path are left
-            // out of the result.
-            while (GetLastUnblockedPosition(currentLaserStartPoint, path, radius, out nextLaserStartPoint))
+            // Each pass jumps to the farthest point in clear sight of the current one. A next point
+            // that can't be seen is still the route's next step, so it is taken as it is.
+            while (path.Count > 0)
             {
-                // We know that currentLaserStartPoint to nextLaserStartPoint is good, store it and
-                // step foward.
+                if (!GetLastUnblockedPosition(currentLaserStartPoint, path, radius, out nextLaserStartPoint))
+                {
+                    nextLaserStartPoint = path.Dequeue();
+                }
+                // Store the point and step foward.
                 smoothedPathQueue.Enqueue(nextLaserStartPoint);
                 currentLaserStartPoint = nextLaserStartPoint;
             }

@@ -27,7 +27,7 @@ namespace Selvavan.Microbes
         {
             if (IsStarted)
             {
-                // Stop keeps the queue, so Update keeps advancing it while stopped.
+                // Stop keeps the queue, but Update no longer advances it.
                 IsStarted = false;
             }
 
@@ -47,7 +47,7 @@ namespace Selvavan.Microbes
 
         public void Update(GameTime gameTime)
         {
-            if (ScheduledEventQueue != null) 
+            if (IsStarted && ScheduledEventQueue != null) 
                 ScheduledEventQueue.Update(gameTime);
         }
     }

@@ -48,12 +48,11 @@ namespace Selvavan.Microbes
             float maxY = float.MinValue;
             foreach (var line in _spline.Lines)
             {
-                minX = System.Math.Min(line.Start.X, minX);
-                minY = System.Math.Min(line.Start.Y, minY);
-                // Max extents use each line's end point (Start + Direction) and min extents use
-                // its Start.
-                maxX = System.Math.Max(line.Start.X + line.Direction.X, maxX);
-                maxY = System.Math.Max(line.Start.Y + line.Direction.Y, maxY);
+                // Both ends of every line count, whichever way the spline runs.
+                minX = System.Math.Min(System.Math.Min(line.Start.X, line.Start.X + line.Direction.X), minX);
+                minY = System.Math.Min(System.Math.Min(line.Start.Y, line.Start.Y + line.Direction.Y), minY);
+                maxX = System.Math.Max(System.Math.Max(line.Start.X, line.Start.X + line.Direction.X), maxX);
+                maxY = System.Math.Max(System.Math.Max(line.Start.Y, line.Start.Y + line.Direction.Y), maxY);
             }
             // Adds 50 units of margin on every side; a span of 0..200 becomes x -50, width 300.
             _rectangle = new Rectangle((int)minX - 50,(int)minY - 50, (int)(maxX - minX) + 100, (int)(maxY - minY) + 100);

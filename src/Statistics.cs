@@ -152,7 +152,7 @@ namespace Selvavan.Microbes
             //title
             Vector2 titleSize = font.MeasureString(title);
             // The title sits 15% down the panel and is drawn 20% larger than the rows.
-            DrawString(spriteBatch, font, title, textScale * 1.2f, new Vector2(middleTopPosition.X - titleSize.X / 2 * textScale, middleTopPosition.Y + height * 0.15f));
+            DrawString(spriteBatch, font, title, textScale * 1.2f, new Vector2(middleTopPosition.X - titleSize.X / 2 * textScale * 1.2f, middleTopPosition.Y + height * 0.15f));
           
             // The first row starts just below the title's scaled height.
             float currentheight = middleTopPosition.Y + height * 0.15f + maxY * textScale * 1.2f;

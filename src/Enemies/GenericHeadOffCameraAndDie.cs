@@ -59,9 +59,9 @@ namespace Selvavan.Microbes.Enemies
                 if (enemy.Path.Count == 0)
                 {
                     Vector2 direction = enemy.Position - GameplayScreen.PlayerGork.Position;
-                    // If the enemy sits exactly on the player the difference is zero and
-                    // normalising yields NaN components.
-                    direction.Normalize();
+                    // An enemy exactly on the player has no direction away yet; it waits a frame.
+                    if (direction != Vector2.Zero)
+                        direction.Normalize();
                     // Projects one full level diagonal away from the player, far enough to be off
                     // screen from anywhere.
                     Vector2 destination = enemy.Position + (direction * GameplayScreen.LevelExtents.Length());
@@ -69,9 +69,8 @@ namespace Selvavan.Microbes.Enemies
                     if (enemy.Flies)
                     {
                         enemy.Path.Clear();
-                        // Flying enemies head to the player's position instead of away, passing
-                        // over him.
-                        enemy.Path.Enqueue(GameplayScreen.PlayerGork.Position);
+                        // Flying enemies head straight away, over any walls.
+                        enemy.Path.Enqueue(destination);
                     }
                     else
                     {

@@ -46,7 +46,8 @@ namespace Selvavan.Microbes.Tests
         }
 
         /// <summary>
-        /// A horizontal wall along y = 100 from x = 0 to 200, as a line or as a spline.
+        /// A horizontal wall along y = 100 from x = 0 to 200, as a line or as a spline; the last
+        /// spline is one segment drawn right to left from x = 900.
         /// </summary>
         public static IEnumerable<object[]> Walls()
         {
@@ -55,6 +56,11 @@ namespace Selvavan.Microbes.Tests
             {
                 new SplineBarrier(new List<Vector2> { new Vector2(-100, 100), new Vector2(0, 100), new Vector2(200, 100), new Vector2(300, 100) },
                     10, Color.White, 1, "spline")
+            };
+            yield return new object[]
+            {
+                new SplineBarrier(new List<Vector2> { new Vector2(1000, 100), new Vector2(900, 100), new Vector2(0, 100), new Vector2(-100, 100) },
+                    1, Color.White, 1, "leftward")
             };
         }
 

@@ -102,6 +102,20 @@ namespace Selvavan.Microbes.Tests
         }
 
         /// <summary>
+        /// Level 5's goal, getting away from a point, says so and marks that point.
+        /// </summary>
+        [Fact]
+        public void GetAwayGoalSaysSoAndMarksItsPoint()
+        {
+            _game.Run(() =>
+            {
+                var goal = new GetAwayFromPoint(new Vector2(600, 2500), 1800);
+                Assert.Equal(new Vector2(600, 2500), goal.GoalPosition);
+                Assert.DoesNotContain("Kill", goal.GoalText);
+            });
+        }
+
+        /// <summary>
         /// The purchase check: unpaid, only the four trial levels are offered; paid, all twelve.
         /// </summary>
         [Fact]

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Selvavan.Microbes.Enemies;
+using Selvavan.Microbes.Enemies.Level04Security;
 using Xunit;
 
 namespace Selvavan.Microbes.Tests
@@ -108,7 +111,153 @@ namespace Selvavan.Microbes.Tests
                 Assert.True(player.Scale < size);
                 Assert.True(StatisticsManager.CurrentLevelStatistics.MyMassEatenByEnemies > lost);
                 Assert.False(biter.MarkedForDeath);
+
+                // Grown past the level's maximum, it no longer grows but is still hurt.
+                float oversize = GameplayScreen.MaximumPlayerSize + 1f;
+                player.Scale = oversize;
+                player.AddArea(-1000f);
+                Assert.True(player.Scale < oversize);
             });
+        }
+
+        /// <summary>
+        /// Power-ups on the enemies, each picked up twice, are undone in full when they wear off.
+        /// </summary>
+        [Fact]
+        public void EnemyPowerUpsPickedUpTwiceWearOffInFull()
+        {
+            _game.StartLevel(Level.L01Petri);
+            _game.Run(() =>
+            {
+                Gork player = GameplayScreen.PlayerGork;
+                var enemy = Microbes.ObjectManager.FindObjects(ObjectType.Enemy).OfType<Enemy>().First();
+                float vision = enemy.VisionRadius, aggression = enemy.AggressionFactor, speed = enemy.Speed;
+
+                for (int i = 0; i < 2; i++)
+                {
+                    player.StealthPlus50PercentPowerUpActive = true;
+                    player.EnemyAggressionReduced25PercentPowerUpActive = true;
+                    player.EnemySpeedMinus25PercentPowerUpActive = true;
+                }
+                player.Update(TimeSpan.FromSeconds(30), 1f);
+
+                Assert.Equal(vision, enemy.VisionRadius, 3);
+                Assert.Equal(vision * vision, enemy.VisionRadiusSquared, 1);
+                Assert.Equal(aggression, enemy.AggressionFactor, 3);
+                Assert.Equal(speed, enemy.Speed, 3);
+            });
+        }
+
+        /// <summary>
+        /// An animation that does not loop ends once and stays ended, however long it is drawn.
+        /// </summary>
+        [Fact]
+        public void AnimationThatDoesNotLoopEndsOnce()
+        {
+            _game.StartLevel(Level.L01Petri);
+            _game.Run(() =>
+            {
+                var sprite = new AnimatedSprite("Textures/Gork/GorkHurt", Vector2.Zero, 5, 6, 0f, 1f, 30, false);
+                int ends = 0;
+                sprite.AnimationEndedEvent += (sender, e) => ends++;
+
+                // Each second draws the thirty frames once more.
+                for (int i = 0; i < 4; i++)
+                {
+                    sprite.Draw(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1)), 1f, Vector2.Zero);
+                }
+
+                Assert.Equal(1, ends);
+            });
+        }
+
+        /// <summary>
+        /// An enemy heading off camera heads away from the player, flying or not, even from right
+        /// on top of it.
+        /// </summary>
+        [Fact]
+        public void EnemyHeadingOffCameraHeadsAwayFromThePlayer()
+        {
+            _game.StartLevel(Level.L01Petri);
+            _game.Run(() =>
+            {
+                Vector2 player = GameplayScreen.PlayerGork.Position;
+                var enemy = Microbes.ObjectManager.FindObjects(ObjectType.Enemy).OfType<Enemy>().First();
+                GenericHeadOffCameraAndDie state = GenericHeadOffCameraAndDie.Instance;
+
+                enemy.Flies = true;
+                enemy.Position = player + new Vector2(20, 0);
+                state.Enter(enemy);
+                state.Execute(enemy);
+                Assert.True(Vector2.Distance(enemy.Path.Last(), player) > 1000);
+
+                enemy.Flies = false;
+                enemy.Position = player;
+                state.Enter(enemy);
+                state.Execute(enemy);
+                Assert.DoesNotContain(enemy.Path, point => float.IsNaN(point.X));
+            });
+        }
+
+        /// <summary>
+        /// A camera whose pan end lies just past the half turn turns back when it gets there.
+        /// </summary>
+        [Fact]
+        public void CameraTurnsBackAtAPanEndPastTheHalfTurn()
+        {
+            _game.StartLevel(Level.L04Security1);
+            _game.Run(() =>
+            {
+                var camera = new Camera("Textures/Enemies/04-Security1/Camera", Vector2.Zero, 2.75f, 1, 0, EnemyType.L4Camera);
+                camera.Rotation = 3.125f;
+
+                CameraScanState.Instance.Execute(camera);
+
+                Assert.Equal(2.75f - 0.3927f, camera.EndOfCameraPan, 3);
+            });
+        }
+
+        /// <summary>
+        /// Spit knocks a car back to the start of its route.
+        /// </summary>
+        [Fact]
+        public void SpitKnocksACarBackToTheStartOfItsRoute()
+        {
+            _game.Run(() => Guide.IsTrialMode = false);
+            try
+            {
+                _game.StartLevel(Level.L07Road);
+                _game.Run(() =>
+                {
+                    var car = (Enemy)Microbes.ObjectManager.FindObject("Car1a");
+                    new GorkSpit(car.Position, 0f, 1f, car, Vector2.UnitX, 0f).Update(TimeSpan.Zero, 1f);
+
+                    Assert.False(car.MarkedForDeath);
+                    Assert.Equal(car.Route[0], car.Position);
+                });
+            }
+            finally
+            {
+                _game.Run(() => Guide.IsTrialMode = true);
+            }
+        }
+
+        /// <summary>
+        /// A start message word too long for a line gets a line of its own.
+        /// </summary>
+        [Fact]
+        public void StartMessageWordTooLongForALineGetsALineOfItsOwn()
+        {
+            string word = new string('W', 200);
+            var lines = new List<string> { word + " end" };
+            _game.Run(() =>
+            {
+                var screen = new LevelStartScreen("Start", lines, Color.White);
+                Microbes.ScreenManager.AddScreen(screen, null);
+                screen.Draw(new GameTime());
+            });
+
+            Assert.Equal(new[] { " " + word, " end" }, lines);
         }
 
         /// <summary>

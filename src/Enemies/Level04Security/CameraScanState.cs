@@ -48,8 +48,9 @@ namespace Selvavan.Microbes.Enemies.Level04Security
             else
             {
                 // When the rotation is within a small tolerance in radians of the pan end, the end
-                // is mirrored to the other side of the initial rotation.
-                if (System.Math.Abs(enemy.Rotation - enemy.EndOfCameraPan) < 0.0245436926061703f)
+                // is mirrored to the other side of the initial rotation. The angle between them is
+                // taken the short way round, so a rotation a full turn off still meets the end.
+                if (System.Math.Abs(Math.Math.AngleBetweenAngles(enemy.Rotation, enemy.EndOfCameraPan)) < 0.0245436926061703f)
                     enemy.EndOfCameraPan =
                         MathHelper.WrapAngle(enemy.EndOfCameraPan +
                                              Math.Math.AngleBetweenAngles(enemy.EndOfCameraPan, enemy.InitialRotation)*2f);
