@@ -49,7 +49,7 @@ namespace Selvavan.Microbes.Enemies.Level04Security
             {
                 // When the rotation is within a small tolerance in radians of the pan end, the end
                 // is mirrored to the other side of the initial rotation. The angle between them is
-                // taken the short way round, so a rotation a full turn off still meets the end.
+                // taken the short way round, so a pan end across the half turn is still met.
                 if (System.Math.Abs(Math.Math.AngleBetweenAngles(enemy.Rotation, enemy.EndOfCameraPan)) < 0.0245436926061703f)
                     enemy.EndOfCameraPan =
                         MathHelper.WrapAngle(enemy.EndOfCameraPan +
