@@ -93,16 +93,16 @@ namespace Selvavan.Microbes
 
       spriteBatch.Begin();
 
-      float va = 0;
+      float yOffset = 0;
       Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
       var cx = viewport.Width / 2.0f;
       foreach (string credit in _credits)
       {
         Vector2 size = font.MeasureString(credit);
-        spriteBatch.DrawString(font, credit, new Vector2(cx - size.X / 2.0f, _startLocation + va), Color.White);
+        spriteBatch.DrawString(font, credit, new Vector2(cx - size.X / 2.0f, _startLocation + yOffset), Color.White);
         // An empty string measures zero height, so it is spaced as a 40-pixel gap between
         // sections.
-        va += size.Y == 0 ? 40 : size.Y;
+        yOffset += size.Y == 0 ? 40 : size.Y;
       }
 
       // The footer band runs from y = 600 to the bottom of the viewport and is drawn over the
