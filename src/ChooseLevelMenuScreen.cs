@@ -48,16 +48,16 @@ namespace Selvavan.Microbes
             SetMenuEntryText();
 
             var resumeGameMenuEntry = new MenuEntry("Resume Game");
-            var backMenuEntryTaken = new MenuEntry("Back");
+            var backMenuEntry = new MenuEntry("Back");
 
             // Hook up menu event handlers.
             _levelMenuEntry.Selected += LevelMenuEntrySelected;
             resumeGameMenuEntry.Selected += ResumeGameMenuEntrySelected;
-            backMenuEntryTaken.Selected += ResumeGameMenuEntrySelected;
+            backMenuEntry.Selected += ResumeGameMenuEntrySelected;
 
             // Add entries to the menu.
             MenuEntries.Add(_levelMenuEntry);
-            MenuEntries.Add(backMenuEntryTaken);
+            MenuEntries.Add(backMenuEntry);
         }
 
 
