@@ -52,11 +52,11 @@ namespace Selvavan.Microbes
                                                (int)(totalArea.Y + (totalArea.Height*0.1f)),
                                                (int)(totalArea.Width*0.8f), (int)(totalArea.Height*0.8f));
             Point position = safeArea.Location;
-            int Height = safeArea.Height;
-            int Length = safeArea.Width;
+            int height = safeArea.Height;
+            int width = safeArea.Width;
             // Starts negative so the first line sits at 20% - 5% = 15% of the safe height below
             // its top.
-            float perLineDepth = -Height * 0.05f;
+            float perLineDepth = -height * 0.05f;
 
             // slide in screen text from offscreen
             float transitionOffset = (float)System.Math.Pow(TransitionPosition, 2);
@@ -88,7 +88,7 @@ namespace Selvavan.Microbes
                     {
                         // the combined lines are not too long, so add the current word; a word
                         // too long for any line gets a line of its own
-                        if (builder.Length == 0 || font.MeasureString(builder + " " + words.Peek()).X < Length * 0.8f)
+                        if (builder.Length == 0 || font.MeasureString(builder + " " + words.Peek()).X < width * 0.8f)
                         {
                             // Each word is added with a leading space, so every wrapped line
                             // begins with a space. The width limit is 80% of the safe width, for
@@ -120,10 +120,10 @@ namespace Selvavan.Microbes
                 // Black shadow 2 pixels down and right, drawn before the coloured text so the text
                 // sits on top.
                 spriteBatch.DrawString(font, message,
-                                       new Vector2(position.X + Length * 0.1f + transitionOffset, position.Y + Height * 0.2f + perLineDepth) +
+                                       new Vector2(position.X + width * 0.1f + transitionOffset, position.Y + height * 0.2f + perLineDepth) +
                                        new Vector2(2), Color.Black);
                 spriteBatch.DrawString(font, message,
-                                       new Vector2(position.X + Length * 0.1f + transitionOffset, position.Y + Height * 0.2f + perLineDepth),
+                                       new Vector2(position.X + width * 0.1f + transitionOffset, position.Y + height * 0.2f + perLineDepth),
                                        MessageColor);
                 // Each line steps down 10% more than the font's own line spacing.
                 perLineDepth += font.LineSpacing * 1.1f;
