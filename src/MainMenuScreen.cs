@@ -84,9 +84,7 @@ namespace Selvavan.Microbes
             }
             // Exit is held back while the platform guide overlay is showing, then happens on the
             // first Update after it closes.
-            bool exiting = false;
-            exiting = Guide.IsVisible;
-            if (!exiting)
+            if (!Guide.IsVisible)
             {
                 if (_shouldExit)
                 {
