@@ -621,17 +621,17 @@ namespace Selvavan.Microbes
                         if (survivalEvaluator != null)
                         {
                             string survivalTime = string.Format("{0}:{1}", survivalEvaluator.SurvivalTime.Minutes, survivalEvaluator.SurvivalTime.Seconds.ToString("00"));
-                            var message = this.ScreenManager.MenuFont.MeasureString(survivalTime);
+                            var survivalTimeSize = this.ScreenManager.MenuFont.MeasureString(survivalTime);
                             spriteBatch.Begin();
                             spriteBatch.DrawString(
                                 ScreenManager.MenuFont,
                                 survivalTime,
-                                new Vector2(safeArea.Left + safeArea.Width / 2 - message.X / 2, safeArea.Top) + new Vector2(2.0f, 2.0f),
+                                new Vector2(safeArea.Left + safeArea.Width / 2 - survivalTimeSize.X / 2, safeArea.Top) + new Vector2(2.0f, 2.0f),
                                 new Color(0, 0, 0, 128));
                             spriteBatch.DrawString(
                                 ScreenManager.MenuFont,
                                 survivalTime,
-                                new Vector2(safeArea.Left + safeArea.Width / 2 - message.X / 2, safeArea.Top),
+                                new Vector2(safeArea.Left + safeArea.Width / 2 - survivalTimeSize.X / 2, safeArea.Top),
                                 new Color(100, 200, 100, 67));
                             spriteBatch.End();
                         }
@@ -653,12 +653,12 @@ namespace Selvavan.Microbes
                             spriteBatch.End();
                         }
                     
-                        var goalMessage = this.ScreenManager.MenuFont.MeasureString(SuccessEvaluator.GoalText);
+                        var goalTextSize = this.ScreenManager.MenuFont.MeasureString(SuccessEvaluator.GoalText);
                         spriteBatch.Begin();
                         spriteBatch.DrawString(
                             ScreenManager.MenuFont,
                             SuccessEvaluator.GoalText,
-                            new Vector2(safeArea.Left + safeArea.Width / 2 - goalMessage.X * 0.375f, safeArea.Top + ScreenManager.MenuFont.LineSpacing) + new Vector2(2.0f, 2.0f),
+                            new Vector2(safeArea.Left + safeArea.Width / 2 - goalTextSize.X * 0.375f, safeArea.Top + ScreenManager.MenuFont.LineSpacing) + new Vector2(2.0f, 2.0f),
                             new Color(0, 0, 0, 128),
                             0,
                             Vector2.Zero,
@@ -669,7 +669,7 @@ namespace Selvavan.Microbes
                         spriteBatch.DrawString(
                             ScreenManager.MenuFont,
                             SuccessEvaluator.GoalText,
-                            new Vector2(safeArea.Left + safeArea.Width / 2 - goalMessage.X * 0.375f, safeArea.Top + ScreenManager.MenuFont.LineSpacing),
+                            new Vector2(safeArea.Left + safeArea.Width / 2 - goalTextSize.X * 0.375f, safeArea.Top + ScreenManager.MenuFont.LineSpacing),
                             new Color(255, 255, 255, 40),
                             0,
                             Vector2.Zero,
