@@ -84,7 +84,7 @@ namespace Selvavan.Microbes
         /// <summary>
         /// Falls back to the first level when the menu has no level chosen.
         /// </summary>
-        public GameplayScreen() : this((Level?)ChooseLevelMenuScreen.Level ?? Level.L01Petri)
+        public GameplayScreen() : this(ChooseLevelMenuScreen.Level ?? Level.L01Petri)
         {
         }
 
