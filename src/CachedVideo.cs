@@ -44,23 +44,23 @@ namespace Selvavan.Microbes
         public CachedVideo(String assetName)
         {
             //Grab the video from the given assetname, and pre-allocate our pixelbuffer.
-            Video _cachedVideo = Microbes.Instance.Content.Load<Video>(assetName);
+            Video video = Microbes.Instance.Content.Load<Video>(assetName);
             // One shared pixel buffer sized to the video, reused for every frame copy.
-            buffer = new Color[_cachedVideo.Width * _cachedVideo.Height];
+            buffer = new Color[video.Width * video.Height];
 
             //Generate a video player for this video.
             _videoPlayer = new VideoPlayer();
             // Plays once, muted; repeats come from the cache.
             _videoPlayer.IsLooped = false;
             _videoPlayer.IsMuted = true;
-            _videoPlayer.Play(_cachedVideo);
+            _videoPlayer.Play(video);
 
             //Set the flag to play the video, rather than the cached textures.
             _playCache = false;
             //Calculate the duration of a frame
-            FrameDuration = (_cachedVideo.FramesPerSecond == 0) ? float.MaxValue : (1f / _cachedVideo.FramesPerSecond);
+            FrameDuration = (video.FramesPerSecond == 0) ? float.MaxValue : (1f / video.FramesPerSecond);
             //Calculate the number of frames in the video.
-            NumberofFrames = (int)(_cachedVideo.Duration.TotalSeconds * _cachedVideo.FramesPerSecond);
+            NumberofFrames = (int)(video.Duration.TotalSeconds * video.FramesPerSecond);
             //Pre allocate the number of frames (Nx4mbish).
             _videoTextureCache = new Texture2D[NumberofFrames];
 
