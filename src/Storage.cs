@@ -135,8 +135,7 @@ namespace Selvavan.Microbes
                 using (Stream stream = _container.OpenFile("GorkSave.sav", FileMode.Open))
                 {
                     XmlSerializer xmlSerializer = new XmlSerializer(typeof(SaveGame));
-                    SaveGame sg = (SaveGame)xmlSerializer.Deserialize(stream);
-                    return sg;
+                    return (SaveGame)xmlSerializer.Deserialize(stream);
                 }
             }
             // With no save file, HighestLevelReached is -1, which sits below any level index, and
@@ -155,14 +154,13 @@ namespace Selvavan.Microbes
                 // Open the file
                 using (Stream stream = _container.OpenFile("Options.sav", FileMode.Open))
                 {
-                    XmlSerializer options = new XmlSerializer(typeof(Options));
-                    Options sg = (Options)options.Deserialize(stream);
-                    return sg;
+                    XmlSerializer xmlSerializer = new XmlSerializer(typeof(Options));
+                    return (Options)xmlSerializer.Deserialize(stream);
                 }
             }
             // Defaults used when no options file exists; they are returned but not written to disk
             // here.
-            Options o = new Options
+            Options defaultOptions = new Options
                             {
                                 Difficulty = 1,
                                 Brightness = 5,
@@ -174,7 +172,7 @@ namespace Selvavan.Microbes
                                 ShowHud = true,
                                 UseSpeech = true
                             };
-            return o;
+            return defaultOptions;
         }
 
         /// <summary>
