@@ -47,9 +47,9 @@ namespace Selvavan.Microbes
             // Mass is divided by the player's current cell area, so the stat counts mass in
             // multiples of Gork's size at that moment; a zero-sized Gork would give infinity or
             // NaN.
-            var area = mass / (GameplayScreen.PlayerGork.Size.X * GameplayScreen.PlayerGork.Size.Y);
-            CurrentLevelStatistics.MassEaten += area;
-            TotalStatistics.MassEaten += area;
+            var relativeMass = mass / (GameplayScreen.PlayerGork.Size.X * GameplayScreen.PlayerGork.Size.Y);
+            CurrentLevelStatistics.MassEaten += relativeMass;
+            TotalStatistics.MassEaten += relativeMass;
         }
 
         /// <summary>
@@ -96,9 +96,9 @@ namespace Selvavan.Microbes
         {
             // Same size-relative scaling as AddMassEaten, so eaten and lost mass use the same
             // unit.
-            var area = mass / (GameplayScreen.PlayerGork.Size.X * GameplayScreen.PlayerGork.Size.Y);
-            CurrentLevelStatistics.MyMassEatenByEnemies += area;
-            TotalStatistics.MyMassEatenByEnemies += area;
+            var relativeMass = mass / (GameplayScreen.PlayerGork.Size.X * GameplayScreen.PlayerGork.Size.Y);
+            CurrentLevelStatistics.MyMassEatenByEnemies += relativeMass;
+            TotalStatistics.MyMassEatenByEnemies += relativeMass;
         }
 
         /// <summary>
