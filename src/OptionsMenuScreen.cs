@@ -266,7 +266,7 @@ namespace Selvavan.Microbes
             {
                 // While hushed, playing music drops to a fifth of the new master volume, so 0.7
                 // plays at 0.14.
-                Microbes.AudioManager.SetMusicVolume(Microbes.AudioManager.MasterMusicVolume * 0.2f);
+                Microbes.AudioManager.SetMusicVolume(Microbes.AudioManager.MasterMusicVolume * AudioManager.HUSH_FACTOR);
             }
         }
 
@@ -276,7 +276,7 @@ namespace Selvavan.Microbes
 
             if (Microbes.AudioManager.Hush == true)
             {
-                Microbes.AudioManager.SetSoundEffectVolume(Microbes.AudioManager.MasterSoundEffectsVolume * 0.2f);
+                Microbes.AudioManager.SetSoundEffectVolume(Microbes.AudioManager.MasterSoundEffectsVolume * AudioManager.HUSH_FACTOR);
             }
         }
     }
