@@ -100,7 +100,7 @@ namespace Selvavan.Microbes
 
         #region Public Methods
         /// <summary>
-        /// Releases the unmanaged resources used by the Microsoft.Xna.Framework. .andle the <see cref="Selvavan.Microbes.PrimitiveBatch"/>
+        /// Releases the unmanaged resources used by the <see cref="Selvavan.Microbes.PrimitiveBatch"/>
         /// class.
         /// </summary>
         /// <remarks>
