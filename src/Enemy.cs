@@ -364,24 +364,24 @@ namespace Selvavan.Microbes
         {
             closestNonBlockedRouteIndex = -1;
             closestRouteIndex = -1;
-            float findMinDistance = float.MaxValue;
+            float closestNonBlockedDistance = float.MaxValue;
             closestNonBlockedWaypointIndex = -1;
-            float waypointLength = float.MaxValue;
+            float closestDistance = float.MaxValue;
             closestWaypointIndex = 0;
             for (int r = 0; r < Routes.Count; r++)
             {
                 for (int i = 0; i < Routes[r].Count; i++)
                 {
                     float distance = Vector2.Distance(Position, Routes[r][i]);
-                    if (distance < findMinDistance && !PathManager.IsBlocked(Position, Routes[r][i]))
+                    if (distance < closestNonBlockedDistance && !PathManager.IsBlocked(Position, Routes[r][i]))
                     {
-                        findMinDistance = distance;
+                        closestNonBlockedDistance = distance;
                         closestNonBlockedWaypointIndex = i;
                         closestNonBlockedRouteIndex = r;                            
                     }
-                    if (distance < waypointLength)
+                    if (distance < closestDistance)
                     {
-                        waypointLength = distance;
+                        closestDistance = distance;
                         closestWaypointIndex = i;
                         closestRouteIndex = r;
                     }
@@ -443,21 +443,21 @@ namespace Selvavan.Microbes
         {
             if (Route != null && Route.Count > 0)
             {
-                float closestDist = float.MaxValue;
+                float closestNonBlockedDistance = float.MaxValue;
                 int firstNonBlockedIndex = -1;
-                float watpointLength = float.MaxValue;
+                float closestDistance = float.MaxValue;
                 int closestWaypointIndex = 0;
                 for (int i = 0; i < Route.Count; i++)
                 {
                     float distance = Vector2.Distance(Position, Route[i]);
-                    if (distance < closestDist && !PathManager.IsBlocked(Position, Route[i]))
+                    if (distance < closestNonBlockedDistance && !PathManager.IsBlocked(Position, Route[i]))
                     {
-                        closestDist = distance;
+                        closestNonBlockedDistance = distance;
                         firstNonBlockedIndex = i;
                     }
-                    if (distance < watpointLength)
+                    if (distance < closestDistance)
                     {
-                        watpointLength = distance;
+                        closestDistance = distance;
                         closestWaypointIndex = i;
                     }
                 }
