@@ -321,7 +321,7 @@ namespace Selvavan.Microbes
                         // Moves along the facing, scaled by how much of the facing points at the
                         // target and capped by the remaining distance, so the enemy slows while
                         // turned away and near the waypoint.
-                        float acceleration = (float)System.Math.Min(Math.Math.ProjectVector(direction, pathDirection).Length(), pathDirection.Length());
+                        float acceleration = System.Math.Min(Math.Math.ProjectVector(direction, pathDirection).Length(), pathDirection.Length());
                         Position += direction * Speed * acceleration;
                     }
                 }

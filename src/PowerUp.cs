@@ -23,7 +23,7 @@ namespace Selvavan.Microbes
         {
             // The collision radius is a quarter of the shorter cell side, so it is smaller than
             // the sprite.
-            this.CollisionCircle = new Circle(position, (float)System.Math.Min(this.CellHeight, this.CellWidth) / 4);
+            this.CollisionCircle = new Circle(position, System.Math.Min(this.CellHeight, this.CellWidth) / 4);
             this.PowerUpType = type;
             this.ObjectType = ObjectType.PowerUp;
             this.Name = name;

@@ -59,7 +59,7 @@ namespace Selvavan.Microbes.Enemies.Level03LabFloor
                 int destX = Microbes.Random.Next((int)GameplayScreen.LevelExtents.X / 8, (int)GameplayScreen.LevelExtents.X / 8 * 7);
                 int destY = Microbes.Random.Next((int)GameplayScreen.LevelExtents.Y / 8, (int)GameplayScreen.LevelExtents.Y / 8 * 7);
 
-                Vector2 dest = new Vector2((float)destX, (float)destY);
+                Vector2 dest = new Vector2(destX, destY);
                 Queue<Vector2> path = PathManager.Path(enemy.Position, dest, enemy.CollisionCircle.Radius);
                 enemy.Path = path;
             }
