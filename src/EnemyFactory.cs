@@ -243,9 +243,9 @@ using Selvavan.Microbes.Enemies.Level12Pentagon;
                         {
                             // Each route is copied into a new list so the police do not share a
                             // list with the civilian.
-                            foreach (var route2 in civilian.Routes)
+                            foreach (var civilianRoute in civilian.Routes)
                             {
-                                ((Enemy)enemy).Routes.Add(new List<Vector2>(route2));
+                                ((Enemy)enemy).Routes.Add(new List<Vector2>(civilianRoute));
                             }
                         }
                     }

@@ -851,8 +851,8 @@ namespace Selvavan.Microbes
         private Enemy FindClosestVisibleEnemy()
         {
             List<IGameObject> enemies = Microbes.ObjectManager.FindObjects(ObjectType.Enemy);
-            float smallestDistance = float.MaxValue;
-            Enemy smallestEnemy = null;
+            float closestDistance = float.MaxValue;
+            Enemy closestEnemy = null;
             foreach (IGameObject gameObject in enemies)
             {
                 Enemy enemy = gameObject as Enemy;
@@ -860,14 +860,14 @@ namespace Selvavan.Microbes
                 {
                     float distance = Vector2.Distance(Position, enemy.Position);
                     // Only enemies inside SpitRange and with a clear path count as candidates.
-                    if (distance < SpitRange && distance < smallestDistance && !PathManager.IsBlocked(Position, enemy.Position))
+                    if (distance < SpitRange && distance < closestDistance && !PathManager.IsBlocked(Position, enemy.Position))
                     {
-                        smallestDistance = distance;
-                        smallestEnemy = enemy;
+                        closestDistance = distance;
+                        closestEnemy = enemy;
                     }
                 }
             }
-            return smallestEnemy;
+            return closestEnemy;
         }
 
         private void SetHeading()

@@ -80,10 +80,10 @@ namespace Selvavan.Microbes
       }
       else
         {
-          List<IGameObject> objects = Microbes.ObjectManager.FindObjects(ObjectType.Enemy);
-          foreach (IGameObject obj in objects)
+          List<IGameObject> enemies = Microbes.ObjectManager.FindObjects(ObjectType.Enemy);
+          foreach (IGameObject gameObject in enemies)
           {
-            var enemy = obj as Enemy;
+            var enemy = gameObject as Enemy;
             // Any overlapping enemy is hit, not only the target, and only the first one found. The
             // early return also skips base.Update.
             if (enemy != null && !enemy.MarkedForDeath && enemy.CollisionCircle.Overlaps(CollisionCircle))
