@@ -109,22 +109,22 @@ namespace Selvavan.Microbes
 
             // Only the bin containing the object's centre is checked. A circle that straddles a
             // bin edge can miss a barrier lying only in the neighbouring bin.
-            var ii = (int)(collisionObject.Position.X / _size.X);
-            var jj = (int)(collisionObject.Position.Y / _size.Y);
+            var binX = (int)(collisionObject.Position.X / _size.X);
+            var binY = (int)(collisionObject.Position.Y / _size.Y);
 
             // Objects outside the grid, including those at negative coordinates, never collide.
-            if (ii < _bins.Length && ii >= 0 && jj < _bins[ii].Length && jj >= 0)
+            if (binX < _bins.Length && binX >= 0 && binY < _bins[binX].Length && binY >= 0)
             {
-                foreach (var b in _bins[ii][jj])
+                foreach (var barrier in _bins[binX][binY])
                 {
-                    if ((excludeList == null || !excludeList.Contains(b.Name)) && (!b.Disabled 
-                        && b.OverLaps(collisionObject.CollisionCircle)))
+                    if ((excludeList == null || !excludeList.Contains(barrier.Name)) && (!barrier.Disabled 
+                        && barrier.OverLaps(collisionObject.CollisionCircle)))
                     {
                         // Each overlapping barrier pushes the object in turn, so the last barrier
                         // in bin order decides the final position when several overlap.
-                        var cInfo = b.GetCollisionInfo(collisionObject.CollisionCircle);
+                        var collisionInfo = barrier.GetCollisionInfo(collisionObject.CollisionCircle);
 
-                        collisionObject.Position = cInfo.NewPosition1;
+                        collisionObject.Position = collisionInfo.NewPosition1;
                         retVal = true;
                     }
                 }

@@ -41,13 +41,13 @@ namespace Selvavan.Microbes
 
             // Sorts the two endpoints so width and height come out non-negative whatever the
             // line's direction.
-            float xx = System.Math.Min(_line.Start.X, (_line.Start+_line.Direction).X);
+            float x = System.Math.Min(_line.Start.X, (_line.Start+_line.Direction).X);
             float y = System.Math.Min(_line.Start.Y, (_line.Start + _line.Direction).Y);
-            float width = System.Math.Max(_line.Start.X, (_line.Start + _line.Direction).X) - xx;
+            float width = System.Math.Max(_line.Start.X, (_line.Start + _line.Direction).X) - x;
             float height = System.Math.Max(_line.Start.Y, (_line.Start + _line.Direction).Y) - y;
             // The box is padded by 50 on each side; e.g. a line from (100,100) to (300,100) gives
             // (50,50,300,100), so nearby circles pass the broad-phase test.
-            _rectangle = new Rectangle((int)xx - 50, (int)y - 50, (int)width + 100, (int)height + 100);
+            _rectangle = new Rectangle((int)x - 50, (int)y - 50, (int)width + 100, (int)height + 100);
         }
 
         public void Draw(GameTime gameTime, float scale, Vector2 position)

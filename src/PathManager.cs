@@ -279,9 +279,9 @@ namespace Selvavan.Microbes
                 // List holds, for each target index, the next node index to step to from this
                 // node. The walk ends only when that chain reaches targetClosestNodeIndex, and
                 // every node on the way is enqueued.
-                short lastNode = SearchGraph[currentSearchNodeIndex].List[targetClosestNodeIndex];
-                pathQueue.Enqueue(SearchGraph[lastNode].Position);
-                currentSearchNodeIndex = lastNode;
+                short nextNode = SearchGraph[currentSearchNodeIndex].List[targetClosestNodeIndex];
+                pathQueue.Enqueue(SearchGraph[nextNode].Position);
+                currentSearchNodeIndex = nextNode;
 			}
             // Add the target position on, no point in using a node if
             // we don't have to.
@@ -340,9 +340,9 @@ namespace Selvavan.Microbes
             pathQueue.Enqueue(SearchGraph[currentSearchNodeIndex].Position);
 			while (currentSearchNodeIndex != targetClosestNodeIndex)
 			{
-                short lastNode = SearchGraph[currentSearchNodeIndex].List[targetClosestNodeIndex];
-                pathQueue.Enqueue(SearchGraph[lastNode].Position);
-                currentSearchNodeIndex = lastNode;
+                short nextNode = SearchGraph[currentSearchNodeIndex].List[targetClosestNodeIndex];
+                pathQueue.Enqueue(SearchGraph[nextNode].Position);
+                currentSearchNodeIndex = nextNode;
 			}
             // Add the target position on, no point in using a node if
             // we don't have to.
