@@ -41,7 +41,7 @@ namespace Selvavan.Microbes
         }
         
 
-        public override global::System.Nullable<global::Microsoft.Xna.Framework.Vector2> GoalPosition
+        public override Vector2? GoalPosition
         {
             get 
             {
