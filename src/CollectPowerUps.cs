@@ -61,22 +61,22 @@ namespace Selvavan.Microbes
             if (powerups == null || powerups.Count == 0)
                 return null;
 
-            float closestDistanceSquared = float.MaxValue;
+            float closestDistance = float.MaxValue;
             Vector2? point = null;
             
-            foreach (IGameObject go in powerups)
+            foreach (IGameObject gameObject in powerups)
             {
-                PowerUp powerUp = go as PowerUp;
+                PowerUp powerUp = gameObject as PowerUp;
                 if (powerUp != null)
                 {
-                    // Despite the name this is the plain distance; it is only compared against
-                    // itself, so the nearest one still wins.
-                    float distanceSquared = (powerUp.Position - GameplayScreen.PlayerGork.Position).Length();
+                    // The plain distance; it is only compared against the others, so the nearest
+                    // one wins.
+                    float distance = (powerUp.Position - GameplayScreen.PlayerGork.Position).Length();
                     
                     // Hidden power-ups are skipped; if all are hidden the result is null.
-                    if (powerUp.Visible && (distanceSquared < closestDistanceSquared))
+                    if (powerUp.Visible && (distance < closestDistance))
                     {
-                        closestDistanceSquared = distanceSquared;
+                        closestDistance = distance;
                         point = powerUp.Position;
                     }
                 }

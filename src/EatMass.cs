@@ -35,12 +35,12 @@ namespace Selvavan.Microbes
 		{
 			get
 			{
-				var objects = Microbes.ObjectManager.FindObjects(ObjectType.Microbe);
-				foreach (var thisObject in objects)
+				var microbes = Microbes.ObjectManager.FindObjects(ObjectType.Microbe);
+				foreach (var microbe in microbes)
 				{
-					if (thisObject != GameplayScreen.PlayerGork)
+					if (microbe != GameplayScreen.PlayerGork)
 					{
-						return thisObject.Position;
+						return microbe.Position;
 					}
 				}
 				return null;
