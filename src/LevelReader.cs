@@ -400,17 +400,17 @@ namespace Selvavan.Microbes
 			}
 
 			// Index of the randomly selected route
-			int routeIndexCount = 0;
+			int routeIndex = 0;
 			
 			// Get the next route name to use,
 			if (allRouteNames.Length > 0)
 			{
 				// Get a random index, that's in the bounds of the array,
 				// And choose the route that's at that index 
-				routeIndexCount = Microbes.Random.Next(allRouteNames.Length);
+				routeIndex = Microbes.Random.Next(allRouteNames.Length);
 				// One name is picked at random, uniformly, from the comma-separated list as the
 				// enemy's active route.
-				routeName = allRouteNames[routeIndexCount];
+				routeName = allRouteNames[routeIndex];
 			}
 			
 			// Grab the route with the given route name
@@ -481,13 +481,13 @@ namespace Selvavan.Microbes
 				thisEnemy.Routes = new List<List<Vector2>>();
 				
 				// Load the rest of the routes into the enemy
-				foreach (string routeName2 in allRouteNames)
+				foreach (string listedRouteName in allRouteNames)
 				{
-					List<Vector2> route2 = 
-						PathManager.Routes.ContainsKey (routeName2) ? 
-							new List<Vector2>(PathManager.Routes[routeName2]) :
+					List<Vector2> listedRoute = 
+						PathManager.Routes.ContainsKey (listedRouteName) ? 
+							new List<Vector2>(PathManager.Routes[listedRouteName]) :
 								null;
-					thisEnemy.Routes.Add(route2);
+					thisEnemy.Routes.Add(listedRoute);
 				}
 				
 				// If there's a path, set it.
@@ -674,9 +674,9 @@ namespace Selvavan.Microbes
 					}	
 				case "killThreshold":
 					{
-						int killPercent = Convert.ToInt32(success.GetAttribute("killThreshold"));
+						int enemiesToKill = Convert.ToInt32(success.GetAttribute("killThreshold"));
 	                
-						successEvaluator = new KillThreshold (killPercent);
+						successEvaluator = new KillThreshold (enemiesToKill);
 						return true;
 					}
 				case "lastManStanding":
@@ -1005,14 +1005,14 @@ namespace Selvavan.Microbes
 				barrierDrawOrder = Convert.ToInt32(reader.Value);
 			}
 			
-			CircleBarrier lineBarrier = new CircleBarrier(new Vector2(posX, posY),
-			                                              radius,
-			                                              new Color (red, green, blue), 
-			                                              barrierWeight, 
-			                                              barrierDrawOrder);
-			lineBarrier.Name = name;
+			CircleBarrier circleBarrier = new CircleBarrier(new Vector2(posX, posY),
+			                                                radius,
+			                                                new Color (red, green, blue), 
+			                                                barrierWeight, 
+			                                                barrierDrawOrder);
+			circleBarrier.Name = name;
 			
-			Microbes.BarrierManager.AddBarrier(lineBarrier);
+			Microbes.BarrierManager.AddBarrier(circleBarrier);
 			return true;
 		}
 		
