@@ -66,11 +66,9 @@ namespace Selvavan.Microbes.Enemies.Level03LabFloor
                 return;
             }
 
-            var path = PathManager.Path(enemy.Position, GameplayScreen.PlayerGork.Position,
+            enemy.Path = PathManager.Path(enemy.Position, GameplayScreen.PlayerGork.Position,
                 enemy.CollisionCircle.Radius,
                 false);
-
-            enemy.Path = path;
 
         }
 

@@ -60,8 +60,7 @@ namespace Selvavan.Microbes.Enemies.Level03LabFloor
                 int destY = Microbes.Random.Next((int)GameplayScreen.LevelExtents.Y / 8, (int)GameplayScreen.LevelExtents.Y / 8 * 7);
 
                 Vector2 dest = new Vector2(destX, destY);
-                Queue<Vector2> path = PathManager.Path(enemy.Position, dest, enemy.CollisionCircle.Radius);
-                enemy.Path = path;
+                enemy.Path = PathManager.Path(enemy.Position, dest, enemy.CollisionCircle.Radius);
             }
         }
 
