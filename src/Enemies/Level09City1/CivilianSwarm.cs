@@ -54,7 +54,7 @@ namespace Selvavan.Microbes.Enemies.Level09City1
         /// Actions that will be run now and only now that this state has just been
         /// added as the state machine's current state.
         /// </summary>
-        /// <param name="gameObject">The state machine's owner.</param>
+        /// <param name="enemy">The state machine's owner.</param>
         public override void Enter(Enemy enemy)
         {
             _swarmerCount++;
@@ -69,7 +69,7 @@ namespace Selvavan.Microbes.Enemies.Level09City1
         /// <summary>
         /// The state machine's current state (i.e. the GenericMicrobe class).
         /// </summary>
-        /// <param name="gameObject">The state machine's owner.</param>
+        /// <param name="enemy">The state machine's owner.</param>
         public override void Execute(Enemy enemy)
         {
             if (PathManager.IsBlocked(enemy.Position, GameplayScreen.PlayerGork.Position))
@@ -90,7 +90,7 @@ namespace Selvavan.Microbes.Enemies.Level09City1
         /// <summary>
         /// Actions that will be executed once when the state machine makes a change to a new state.
         /// </summary>
-        /// <param name="gameObject">The state machine's owner.</param>
+        /// <param name="enemy">The state machine's owner.</param>
         public override void Exit(Enemy enemy)
         {
             _swarmerCount--;
@@ -104,7 +104,7 @@ namespace Selvavan.Microbes.Enemies.Level09City1
         /// <summary>
         /// Whenever the state machine's owner receives a message, it can run this function.
         /// </summary>
-        /// <param name="gameObject">The state machine's owner.</param>
+        /// <param name="enemy">The state machine's owner.</param>
         /// <param name="msg">The telegram containing message information.</param>
         /// <returns>True if the message was handled, false otherwise.</returns>
         public override bool OnMessage(Enemy enemy, Telegram msg)

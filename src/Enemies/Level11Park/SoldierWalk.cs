@@ -48,7 +48,7 @@ namespace Selvavan.Microbes.Enemies.Level11Park
         /// Actions that will be run now and only now that this state has just been
         /// added as the state machine's current state.
         /// </summary>
-        /// <param name="gameObject">The state machine's owner.</param>
+        /// <param name="enemy">The state machine's owner.</param>
         public override void Enter(Enemy enemy)
         {
             enemy.SetAnimationTexture("Textures/Enemies/11-Park/SoldierWalk", 5, 5, 30, true);
@@ -57,7 +57,7 @@ namespace Selvavan.Microbes.Enemies.Level11Park
         /// <summary>
         /// The state machine's current state (i.e. the GenericMicrobe class).
         /// </summary>
-        /// <param name="gameObject">The state machine's owner.</param>
+        /// <param name="enemy">The state machine's owner.</param>
         public override void Execute(Enemy enemy)
         {
             if (enemy.GorkInVisionRadius)
@@ -82,7 +82,7 @@ namespace Selvavan.Microbes.Enemies.Level11Park
         /// Actions that will be executed once when the state machine makes a 
         /// change to a new state.
         /// </summary>
-        /// <param name="gameObject">The state machine's owner.</param>
+        /// <param name="enemy">The state machine's owner.</param>
         public override void Exit(Enemy enemy)
         {
         }
@@ -90,7 +90,7 @@ namespace Selvavan.Microbes.Enemies.Level11Park
         /// <summary>
         /// Whenever the state machine's owner receives a message, it can run this function.
         /// </summary>
-        /// <param name="gameObject">The state machine's owner.</param>
+        /// <param name="enemy">The state machine's owner.</param>
         /// <param name="msg">The telegram containing message information.</param>
         /// <returns>True if the message was handled, false otherwise.</returns>
         public override bool OnMessage(Enemy enemy, Telegram msg)

@@ -49,7 +49,7 @@ namespace Selvavan.Microbes.Enemies.Level12Pentagon
         /// Actions that will be run now and only now that this state has just been
         /// added as the state machine's current state.
         /// </summary>
-        /// <param name="gameObject">The state machine's owner.</param>
+        /// <param name="enemy">The state machine's owner.</param>
         public override void Enter(Enemy enemy)
         {
             enemy.Path = null;
@@ -59,7 +59,7 @@ namespace Selvavan.Microbes.Enemies.Level12Pentagon
         /// <summary>
         /// The state machine's current state (i.e. the GenericMicrobe class).
         /// </summary>
-        /// <param name="gameObject">The state machine's owner.</param>
+        /// <param name="enemy">The state machine's owner.</param>
         public override void Execute(Enemy enemy)
         {
             // Apuntar a Gork.
@@ -107,7 +107,7 @@ namespace Selvavan.Microbes.Enemies.Level12Pentagon
         /// Actions that will be executed once when the state machine makes a 
         /// change to a new state.
         /// </summary>
-        /// <param name="gameObject">The state machine's owner.</param>
+        /// <param name="enemy">The state machine's owner.</param>
         public override void Exit(Enemy enemy)
         {
         }
@@ -115,7 +115,7 @@ namespace Selvavan.Microbes.Enemies.Level12Pentagon
         /// <summary>
         /// Whenever the state machine's owner receives a message, it can run this function.
         /// </summary>
-        /// <param name="gameObject">The state machine's owner.</param>
+        /// <param name="enemy">The state machine's owner.</param>
         /// <param name="msg">The telegram containing message information.</param>
         /// <returns>True if the message was handled, false otherwise.</returns>
         public override bool OnMessage(Enemy enemy, Telegram msg)
