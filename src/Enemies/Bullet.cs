@@ -83,9 +83,9 @@ namespace Selvavan.Microbes.Enemies
                     GameplayScreen.PlayerGork.StateMachine.ChangeState(MicrobeInjuredState.Instance);
                     // Mass lost grows with difficulty and scale: Difficulty 1 at scale 1 removes
                     // 200.
-                    var yAdd = ((100 + (100 * Microbes.Options.Difficulty)) * Scale);
-                    GameplayScreen.PlayerGork.AddArea(-yAdd);
-                    StatisticsManager.AddMassEatenByEnemies(yAdd); // remove < 0 dependence on mass eaten by enemies
+                    var areaLost = ((100 + (100 * Microbes.Options.Difficulty)) * Scale);
+                    GameplayScreen.PlayerGork.AddArea(-areaLost);
+                    StatisticsManager.AddMassEatenByEnemies(areaLost); // remove < 0 dependence on mass eaten by enemies
                     VibrationManager.SetBothVibrations(0.25f);
                 }
                 // The bullet is consumed on contact even when invincibility blocks the damage.

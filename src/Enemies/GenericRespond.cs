@@ -52,11 +52,11 @@ namespace Selvavan.Microbes.Enemies
 
 		  // 2 * position - player reflects the player through the enemy. For example, an enemy at
 		  // (10,0) with the player at (0,0) heads for (20,0).
-		  Microsoft.Xna.Framework.Vector2 flee = enemy.EffectiveSize < GameplayScreen.PlayerGork.EffectiveSize ?
+		  Microsoft.Xna.Framework.Vector2 destination = enemy.EffectiveSize < GameplayScreen.PlayerGork.EffectiveSize ?
 		    2 * enemy.Position - GameplayScreen.PlayerGork.Position : GameplayScreen.PlayerGork.Position;
 
 		  enemy.Path.Clear();
-    	enemy.Path.Enqueue(flee);
+    	enemy.Path.Enqueue(destination);
 		}
     
 		public override void Exit(Enemy entity)

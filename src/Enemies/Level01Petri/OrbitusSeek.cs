@@ -126,11 +126,11 @@ namespace Selvavan.Microbes.Enemies.Level01Petri
 		public override void Enter(Enemy entity)
 		{
 			entity.IsAlerted = true;
-			List<IGameObject> objects = Microbes.ObjectManager.FindObjects(ObjectType.Enemy);
-			foreach (IGameObject obj in objects)
+			List<IGameObject> enemies = Microbes.ObjectManager.FindObjects(ObjectType.Enemy);
+			foreach (IGameObject gameObject in enemies)
 			{
-				if (obj is Enemy)
-					MessageDispatcher.Instance.DispatchMsg(0, 0, obj.Id, MessageTypes.PlayerSighted,
+				if (gameObject is Enemy)
+					MessageDispatcher.Instance.DispatchMsg(0, 0, gameObject.Id, MessageTypes.PlayerSighted,
 					                                       GameplayScreen.PlayerGork.Position);
 			}
 

@@ -62,9 +62,9 @@ namespace Selvavan.Microbes.Enemies.Level02LabTable
                 // Points from the player to the enemy, so the target lies away from the player.
                 // Example: enemy at (200,100) and player at (100,100) give (1,0), so the target is
                 // (300,100).
-                Vector2 directionToGork = enemy.Position - GameplayScreen.PlayerGork.Position;
-                directionToGork.Normalize();
-                enemy.Path.Enqueue(enemy.Position + 100f * directionToGork);
+                Vector2 directionFromGork = enemy.Position - GameplayScreen.PlayerGork.Position;
+                directionFromGork.Normalize();
+                enemy.Path.Enqueue(enemy.Position + 100f * directionFromGork);
             }
         }
 

@@ -43,26 +43,26 @@ namespace Selvavan.Microbes.Enemies.Level04Security
 		public override void Enter(Camera enemy)
 		{
 		  enemy.TextureFileName = "Textures/Enemies/04-Security1/CameraAlerted";
-		  List<IGameObject> objects = Microbes.ObjectManager.FindObjects(ObjectType.SecurityPersonnel);
+		  List<IGameObject> securityPersonnel = Microbes.ObjectManager.FindObjects(ObjectType.SecurityPersonnel);
 		  var secGuards = new List<IGameObject>();
 
 		  // Pick guards near Gork, more on higher difficulty
-		  foreach (IGameObject obj in objects)
+		  foreach (IGameObject guard in securityPersonnel)
 		  {
 		    // Up to 1 + Difficulty guards are kept, e.g. 3 at difficulty 2. The first guards found
 		    // fill the list. After that, each guard replaces the first listed guard that is
 		    // farther from the player than it is.
 		    if (secGuards.Count < 1 + Microbes.Options.Difficulty)
-		      secGuards.Add(obj);
+		      secGuards.Add(guard);
 		    else
 		    {
           for (int i = 0; i < secGuards.Count; ++i)
 		      {
-		        if (Microsoft.Xna.Framework.Vector2.Distance(obj.Position, GameplayScreen.PlayerGork.Position) <
+		        if (Microsoft.Xna.Framework.Vector2.Distance(guard.Position, GameplayScreen.PlayerGork.Position) <
 		            Microsoft.Xna.Framework.Vector2.Distance(secGuards[i].Position,
 		                                                     GameplayScreen.PlayerGork.Position))
 		        {
-		          secGuards[i] = obj;
+		          secGuards[i] = guard;
               break;
             }
 		      }

@@ -46,13 +46,13 @@ namespace Selvavan.Microbes.Enemies.Level04Security
 			}
 
 			// World to screen: offset from camera, scaled, then centred on the screen.
-			var doubleCheckPoint1 = (endPoint1 - GameplayScreen.CameraPosition) * scale + GameplayScreen.HalfScreenSize;
-			var doubleCheckPoint2 = (endPoint2 - GameplayScreen.CameraPosition) * scale + GameplayScreen.HalfScreenSize;
+			var screenEndPoint1 = (endPoint1 - GameplayScreen.CameraPosition) * scale + GameplayScreen.HalfScreenSize;
+			var screenEndPoint2 = (endPoint2 - GameplayScreen.CameraPosition) * scale + GameplayScreen.HalfScreenSize;
 			spriteBatch.Begin();
 			// A 1x1 texture stretched to the line length and 2 px thick, rotated toward the end
 			// point, draws each edge.
-			spriteBatch.Draw(_lineTexture, position, null, Color.White, Math.Math.AngleFromVector(doubleCheckPoint2 - position), new Vector2(0, 0.5f), new Vector2(Vector2.Distance(doubleCheckPoint2, position), 2), SpriteEffects.None, 0);
-			spriteBatch.Draw(_lineTexture, position, null, Color.White, Math.Math.AngleFromVector(doubleCheckPoint1 - position), new Vector2(0, 0.5f), new Vector2(Vector2.Distance(doubleCheckPoint1, position), 2), SpriteEffects.None, 0);
+			spriteBatch.Draw(_lineTexture, position, null, Color.White, Math.Math.AngleFromVector(screenEndPoint2 - position), new Vector2(0, 0.5f), new Vector2(Vector2.Distance(screenEndPoint2, position), 2), SpriteEffects.None, 0);
+			spriteBatch.Draw(_lineTexture, position, null, Color.White, Math.Math.AngleFromVector(screenEndPoint1 - position), new Vector2(0, 0.5f), new Vector2(Vector2.Distance(screenEndPoint1, position), 2), SpriteEffects.None, 0);
 			spriteBatch.End();
 
 			base.Draw(gameTime, scale, position);

@@ -66,8 +66,8 @@ namespace Selvavan.Microbes.Enemies.Level06Farm
                 enemy.ArrivalSatisfactionMultiplier = 1f;
                 // Rebuilt every frame towards the player's current position, using the chicken's
                 // collision radius for the path and for the smoothing.
-                Queue<Vector2> route = PathManager.Path(enemy.Position, GameplayScreen.PlayerGork.Position, enemy.CollisionCircle.Radius, false);
-                enemy.Path = PathManager.SmoothPath(enemy.Position, route, enemy.CollisionCircle.Radius);
+                Queue<Vector2> path = PathManager.Path(enemy.Position, GameplayScreen.PlayerGork.Position, enemy.CollisionCircle.Radius, false);
+                enemy.Path = PathManager.SmoothPath(enemy.Position, path, enemy.CollisionCircle.Radius);
             }
         }
 

@@ -61,8 +61,8 @@ namespace Selvavan.Microbes.Enemies.Level06Farm
 
                 // The route is planned for the goat's collision radius and then smoothed from its
                 // current position.
-                Queue<Vector2> route = PathManager.Path(enemy.Position, goal, enemy.CollisionCircle.Radius, false);
-                enemy.Path = PathManager.SmoothPath(enemy.Position, route, enemy.CollisionCircle.Radius);
+                Queue<Vector2> path = PathManager.Path(enemy.Position, goal, enemy.CollisionCircle.Radius, false);
+                enemy.Path = PathManager.SmoothPath(enemy.Position, path, enemy.CollisionCircle.Radius);
             }
         }
 

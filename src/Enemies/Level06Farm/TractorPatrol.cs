@@ -70,17 +70,17 @@ namespace Selvavan.Microbes.Enemies.Level06Farm
                     tractor.CurrentRouteIndex = randomRouteIndex;
 
                     // The route is copied so that reversing it leaves the stored route unchanged.
-                    List<Vector2> path = new List<Vector2>(enemy.Routes[tractor.CurrentRouteIndex]);
+                    List<Vector2> route = new List<Vector2>(enemy.Routes[tractor.CurrentRouteIndex]);
 
                     // Odd-indexed routes are driven from their last point back to their first.
                     bool reverse = (tractor.CurrentRouteIndex % 2 == 0 ? false : true);
                     if (reverse)
-                        path.Reverse();
+                        route.Reverse();
 
                     _lastStartTime[randomRouteIndex] = Time.TimeNow;
                     _lastTractorStartTime = Time.TimeNow;
 
-                    enemy.StartRoute(path);
+                    enemy.StartRoute(route);
                     enemy.Speed = enemy.NormalSpeed;
                 }
                 else

@@ -52,11 +52,11 @@ namespace Selvavan.Microbes.Enemies.Level09City1
             // The chance is rolled every update, so higher aggression means faster detection.
             if (Microbes.Random.NextDouble() <= enemy.AggressionFactor && enemy.GorkInVisionRadius)
             {
-                List<IGameObject> list = Microbes.ObjectManager.FindObjects(ObjectType.SecurityPersonnel);
-                foreach (IGameObject go in list)
+                List<IGameObject> securityPersonnel = Microbes.ObjectManager.FindObjects(ObjectType.SecurityPersonnel);
+                foreach (IGameObject securityUnit in securityPersonnel)
                 {
                     // Zero delay: every security unit gets the sighting straight away.
-                    MessageDispatcher.Instance.DispatchMsg(0.0f, enemy.Id, go.Id, MessageTypes.PlayerSighted, null);
+                    MessageDispatcher.Instance.DispatchMsg(0.0f, enemy.Id, securityUnit.Id, MessageTypes.PlayerSighted, null);
                 }
                 enemy.StateMachine.ChangeState(PoliceAlert.Instance);
             }
