@@ -104,11 +104,11 @@ namespace Selvavan.Microbes.Enemies
                     GameplayScreen.PlayerGork.StateMachine.ChangeState(MicrobeInjuredState.Instance);
 
                     // Calcular area danado.
-                    float oldArea = MathHelper.Pi * GameplayScreen.PlayerGork.CollisionCircle.RadiusSquared - MathHelper.Pi * (GameplayScreen.PlayerGork.CollisionCircle.Radius - overlap) * (GameplayScreen.PlayerGork.CollisionCircle.Radius - overlap);
+                    float exposedArea = MathHelper.Pi * GameplayScreen.PlayerGork.CollisionCircle.RadiusSquared - MathHelper.Pi * (GameplayScreen.PlayerGork.CollisionCircle.Radius - overlap) * (GameplayScreen.PlayerGork.CollisionCircle.Radius - overlap);
 
                     // The damage is the area of the ring cut off by the overlap, times (4 +
                     // Difficulty); for example, a ring of 10 at difficulty 1 costs 50.
-                    float daño = oldArea * (4 + Microbes.Options.Difficulty);
+                    float daño = exposedArea * (4 + Microbes.Options.Difficulty);
 
                     GameplayScreen.PlayerGork.AddArea(-daño);
                     StatisticsManager.AddMassEatenByEnemies(daño);
