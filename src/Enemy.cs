@@ -207,8 +207,8 @@ namespace Selvavan.Microbes
             // sqrt(Scale^2 + 4*area/(pi*Size.X^2)). With Size.X = 2, Scale = 1 and area = pi,
             // Scale becomes sqrt(2), about 1.41. A negative area shrinks the enemy.
             Scale = (float)System.Math.Sqrt((Scale * Scale) + (4 * area) / (Size.X * Size.X * (float)System.Math.PI));
-            // These writes go to the copies the getters return, not to the stored circles; the
-            // getters recompute radius from Scale on each read anyway.
+            // The getters recompute both radii from Scale on each read, so these writes are
+            // replaced at the next read anyway.
             EatingCircle.Radius = Scale < 0f ? 0f : Size.X * 1f/2f * Scale * EATING_CIRCLE_SIZE;
             CollisionCircle.Radius = Scale < 0f ? 0f : Size.X * 1f/2f * Scale * COLLISION_CIRCLE_SIZE;
 

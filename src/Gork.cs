@@ -726,9 +726,7 @@ namespace Selvavan.Microbes
                         {
                             Microbes.AudioManager.PlaySoundEffect(AudioManager.SoundEffectKeys.GorkEat);
                             Microbes.ObjectManager.AddObject(new EnemyPuff(enemy.Position, enemy.Rotation, enemy.Scale));
-                            // ReSharper disable RedundantCast
                             float area = enemy.EatingCircle.Area / (2 + 2 * Microbes.Options.Difficulty);
-                            // ReSharper restore RedundantCast
                             if (enemy.EnemyType == EnemyType.L9Civilian || enemy.EnemyType == EnemyType.L9Scientist || 
                                 enemy.EnemyType == EnemyType.L11SoldierRoaming || enemy.EnemyType == EnemyType.L11SoldierStationary)
                                 area /= 50f;

@@ -15,12 +15,10 @@ namespace Selvavan.Microbes
         EnemiesImmobile,
         EnemySpeedMinus25Percent,
         Invincible,
-        /// <summary>
-        /// Count must stay last so that a random value in [0, Count) always picks a real power-up.
-        /// </summary>
         SpitterMutationUnlocked,
         /// <summary>
         /// This last one is just to help with random powerup generation.
+        /// Count must stay last so that a random value in [0, Count) always picks a real power-up.
         /// </summary>
         Count
     }
